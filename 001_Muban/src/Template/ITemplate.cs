@@ -1,0 +1,7 @@
+namespace Muban.Template
+{
+  public interface ITemplate<TModel> : ITemplate
+  {
+    TModel Model { get; set; }
+  }
+}

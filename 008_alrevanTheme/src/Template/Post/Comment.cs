@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using alrevan.Model;
+using alrevan.BLL;
+using alrevan.DBUtility;
+using alrevan.DAL;
+
+
+namespace alrevan.Theme.Template.Post
+{
+    public abstract class Comment : TemplateList<alrevan.Model.Post, alrevan.Model.Comment>
+    {
+        /// <summary>
+        /// Shows approved comments plus those posted from the visitor's own IP, so a commenter sees
+        /// their own comment before it is approved.
+        /// </summary>
+        protected override List<alrevan.Model.Comment> GetList(ref int recordCount)
+        {
+            alrevan.BLL.Setting bllA = new alrevan.BLL.Setting();
+            alrevan.Model.Setting settingA = bllA.Get();
+
+            alrevan.BLL.Comment bll = new alrevan.BLL.Comment();
+            // A CommentSort of 1 means newest first. Any other value means oldest first.
+            string order = "ORDER BY alrevan_Comment.CommentID" + (settingA.CommentSort == 1 ? " DESC" : " ASC");
+
+            return DBUtility.Table.ToList(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
+        }
+    }
+}
