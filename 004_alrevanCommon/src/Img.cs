@@ -49,7 +49,7 @@ namespace alrevan.Common
         /// <param name="mode"></param>
         /// <param name="contentAlignment"></param>
         /// <returns></returns>
-        public static Image Thumb(Image img, Size size, ImageThumbMode mode, ContentAlignment contentAlignment)
+        public static Image Thumb(this Image img, Size size, ImageThumbMode mode, ContentAlignment contentAlignment = ContentAlignment.MiddleCenter)
         {
             // z is the larger shrink ratio, so the scaled image fits inside size; for example
             // 400x200 into 100x100 gives z 4 and 100x50.

@@ -222,10 +222,21 @@ namespace alrevan.Common
         /// </summary>
         /// <param name="s"></param>
         /// <returns></returns>
-        public static bool IsEmail(string s)
+        public static bool IsEmail(this string s)
         {
             if (s.IsNullOrWhiteSpace()) return false;
             return Regex.IsMatch(s, VALIDATION_EMAIL, RegexOptions.Compiled);
+        }
+
+        /// <summary>
+        /// 对 IP 地址进行掩码（隐藏最后一段，如 192.168.1.*）
+        /// </summary>
+        /// <param name="ip"></param>
+        /// <returns></returns>
+        public static string MaskIP(this string ip)
+        {
+            if (ip.IsNullOrWhiteSpace()) return ip;
+            return Regex.Replace(ip, @"[^.:]+$", "*");
         }
     }
 }

@@ -14,6 +14,16 @@ namespace alrevan.DBUtility
 
             return "'" + s.Replace("'", "''") + "'";
         }
+
+        public override IQuery Like(string name, string value)
+        {
+            return Sql(name + " LIKE '%' || " + GetValue(value) + " || '%'");
+        }
+
+        public override IQuery NotLike(string name, string value)
+        {
+            return Sql(name + " NOT LIKE '%' || " + GetValue(value) + " || '%'");
+        }
     }
 
     public class SQLiteDb : DbBase
