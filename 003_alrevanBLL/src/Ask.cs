@@ -34,7 +34,7 @@ namespace alrevan.BLL
             return DAL.Ask.Delete(askID);
         }
 
-        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (var db = new SqlDb())
             {
@@ -42,7 +42,7 @@ namespace alrevan.BLL
             }
         }
 
-        public DataTable GetList(int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (var db = new SqlDb())
             {
@@ -61,7 +61,7 @@ namespace alrevan.BLL
             }
         }
 
-        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, IPrincipal principal, bool isWap = false)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
             Setting bllSetting = new Setting();
             alrevan.Model.Setting setting = bllSetting.Get();

@@ -49,7 +49,7 @@ namespace alrevan.BLL
             return DAL.AskComment.Delete(commentID);
         }
 
-        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (var db = new SqlDb())
             {
@@ -57,7 +57,7 @@ namespace alrevan.BLL
             }
         }
 
-        public DataTable GetList(int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (var db = new SqlDb())
             {
@@ -65,7 +65,7 @@ namespace alrevan.BLL
             }
         }
 
-        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, IPrincipal principal, bool isWap = false)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
             Setting bllSetting = new Setting();
             alrevan.Model.Setting setting = bllSetting.Get();

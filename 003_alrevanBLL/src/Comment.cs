@@ -35,7 +35,7 @@ namespace alrevan.BLL
         {
             // Prefixes each column with a table name for the join, e.g. "CommentID,PostID" becomes
             // "alrevan_Comment.CommentID,alrevan_Comment.PostID".
-            SQL_FIELD = Regex.Replace("CommentID,PostID,UserID,IsAudit,IsWap,Name,Email,Content,IPAddr,PostDate", "(^|,)([^,]+)", "$1ynhtm_Comment.$2", RegexOptions.Compiled)
+            SQL_FIELD = Regex.Replace("CommentID,PostID,UserID,IsAudit,IsWap,Name,Email,Content,IPAddr,PostDate", "(^|,)([^,]+)", "$1alrevan_Comment.$2", RegexOptions.Compiled)
                 + ",alrevan_Post.Title AS PostTitle,alrevan_Post.Url AS PostUrl";
         }
 
@@ -117,7 +117,7 @@ namespace alrevan.BLL
         /// <param name="session">HTTP 会话。</param>
         /// <param name="principal">验证主体接口。</param>
         /// <param name="isWap">是否使用 WAP。</param>
-        public AjaxResult Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
             Setting settingBll = new Setting();
             DT.Setting setting = settingBll.Get();
@@ -126,7 +126,7 @@ namespace alrevan.BLL
             // The captcha is checked only when enabled in settings; a missing session value then
             // fails.
             if (setting.AuthcodeEnabled && (authcode == null || !string.Equals(request["Authcode"], authcode.ToString())))
-                return new AjaxResult(-1, "验证码不正确！");
+                return new Result(-1, "验证码不正确！");
 
             DT.Comment item = new DT.Comment();
             // int.Parse throws on a missing or non-numeric PostID instead of returning an error
@@ -139,14 +139,14 @@ namespace alrevan.BLL
             item.IsWap = isWap;
 
             if (Text.IsNullOrWhiteSpace(item.Content))
-                return new AjaxResult(-2, "评论内容不能为空！");
+                return new Result(-2, "评论内容不能为空！");
 
             if (!setting.CommentEnabled)
-                return new AjaxResult(-3, "系统不允许评论！");
+                return new Result(-3, "系统不允许评论！");
 
             Post postBll = new Post();
             if (!postBll.GetCommentEnabled(item.PostID))
-                return new AjaxResult(-4, "文章不允许评论！");
+                return new Result(-4, "文章不允许评论！");
 
             // CommentAudit 1 approves every comment, 2 approves only comments without dirty words,
             // and any other value leaves the comment for moderation.
@@ -177,7 +177,7 @@ namespace alrevan.BLL
             }
 
             Insert(item);
-            return new AjaxResult(0, "发表评论成功！");
+            return new Result(0, "发表评论成功！");
         }
 
         /// <summary>

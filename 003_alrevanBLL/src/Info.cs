@@ -74,19 +74,19 @@ namespace alrevan.BLL
             return DAL.Info.Delete(infoID);
         }
 
-        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(ref recordCount, DAL.Info.TABLE_NAME, order, pageSize, pageIndex, query, DAL.Info.ALL_FIELDS);
+                return db.GetPage(ref recordCount, DAL.Info.SQL_TABLE, order, pageSize, pageIndex, query, DAL.Info.SQL_FIELD);
             }
         }
 
-        public DataTable GetList(int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(DAL.Info.TABLE_NAME, order, pageSize, pageIndex, query, DAL.Info.ALL_FIELDS);
+                return db.GetPage(DAL.Info.SQL_TABLE, order, pageSize, pageIndex, query, DAL.Info.SQL_FIELD);
             }
         }
 
@@ -126,7 +126,7 @@ namespace alrevan.BLL
         /// <param name="principal"></param>
         /// <param name="isWap"></param>
         /// <returns></returns>
-        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, HttpServerUtility server, IPrincipal principal, bool isWap = false)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, HttpServerUtility server, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
             var dal = new Setting();
             var setting = dal.Get();

@@ -68,19 +68,19 @@ namespace alrevan.BLL
             return DAL.InfoComment.Delete(commentID);
         }
 
-        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(ref recordCount, DAL.InfoComment.TABLE_NAME, order, pageSize, pageIndex, query, DAL.InfoComment.ALL_FIELDS);
+                return db.GetPage(ref recordCount, DAL.InfoComment.SQL_TABLE, order, pageSize, pageIndex, query, DAL.InfoComment.SQL_FIELD);
             }
         }
 
-        public DataTable GetList(int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(DAL.InfoComment.TABLE_NAME, order, pageSize, pageIndex, query, DAL.InfoComment.ALL_FIELDS);
+                return db.GetPage(DAL.InfoComment.SQL_TABLE, order, pageSize, pageIndex, query, DAL.InfoComment.SQL_FIELD);
             }
         }
 
@@ -93,7 +93,7 @@ namespace alrevan.BLL
         /// <param name="principal"></param>
         /// <param name="isWap"></param>
         /// <returns></returns>
-        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, IPrincipal principal, bool isWap = false)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
             var dal = new Setting();
             var setting = dal.Get();

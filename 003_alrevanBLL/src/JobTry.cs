@@ -43,7 +43,7 @@ namespace alrevan.BLL
         {
             // Prefixes each column with a table name so the joined query is unambiguous, e.g.
             // "TryID,JobID" becomes "alrevan_JobTry.TryID,alrevan_JobTry.JobID".
-            SQL_FIELD = Regex.Replace("TryID,JobID,RealName,Sex,Wedding,Bday,School,Contact,Addr,EducationNote,WorkNote,Remark,FileUrl,IPAddr,PostDate", "(^|,)([^,]+)", "$1ynhtm_JobTry.$2", RegexOptions.Compiled)
+            SQL_FIELD = Regex.Replace("TryID,JobID,RealName,Sex,Wedding,Bday,School,Contact,Addr,EducationNote,WorkNote,Remark,FileUrl,IPAddr,PostDate", "(^|,)([^,]+)", "$1alrevan_JobTry.$2", RegexOptions.Compiled)
                 + ",alrevan_Job.Name AS JobName,alrevan_Job.Url AS JobUrl";
 
             // Keys are the stored Wedding values; GetWedding throws for any value not listed here.
@@ -125,13 +125,13 @@ namespace alrevan.BLL
         /// <param name="request">HTTP 请求包。</param>
         /// <param name="session">HTTP 会话。</param>
         /// <param name="server">HTTP 服务器。</param>
-        public AjaxResult Post(HttpRequest request, HttpResponse response, HttpSessionState session, HttpServerUtility server)
+        public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, HttpServerUtility server)
         {
             // The captcha is always required here, with no setting to turn it off; a missing
             // session value fails the check.
             object authcode = session[Setting.AUTHCODEKEY];
             if (authcode == null || !string.Equals(request["Authcode"], authcode.ToString()))
-                return new AjaxResult(-1, "验证码不正确！");
+                return new Result(-1, "验证码不正确！");
 
             DT.JobTry item = new DT.JobTry();
             // int.Parse throws on a missing or non-numeric JobID instead of returning an error
@@ -152,10 +152,10 @@ namespace alrevan.BLL
             item.IPAddr = request.UserHostAddress;
             
             if (Text.IsNullOrWhiteSpace(item.RealName))
-                return new AjaxResult(-2, "姓名不能为空！");
+                return new Result(-2, "姓名不能为空！");
 
             if (Text.IsNullOrWhiteSpace(item.Contact))
-                return new AjaxResult(-3, "联系方式不能为空！");
+                return new Result(-3, "联系方式不能为空！");
 
             HttpPostedFile upfile = request.Files["File"];
             if (upfile != null && upfile.ContentLength > 0)
@@ -165,7 +165,7 @@ namespace alrevan.BLL
                 // The extension check is anchored at the end of the name, so "cv.pdf" passes and
                 // "cv.pdf.exe" does not.
                 if (!Regex.IsMatch(filename, Setting.ALLOWEDEXTS, RegexOptions.IgnoreCase | RegexOptions.Compiled))
-                    return new AjaxResult(-4, "附件格式不允许上传！");
+                    return new Result(-4, "附件格式不允许上传！");
 
                 string path = Setting.UPFILEPATH + "/JobTry/";
                 // Creates the folder on first use; CreateDirectory does nothing when it already
@@ -181,7 +181,7 @@ namespace alrevan.BLL
             }
 
             Insert(item);
-            return new AjaxResult(0, "投递简历成功！");
+            return new Result(0, "投递简历成功！");
         }
     }
 }

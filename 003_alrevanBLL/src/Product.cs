@@ -88,19 +88,19 @@ namespace alrevan.BLL
         /// Fills recordCount with the total match count for a pager; the default order lists newest
         /// products first.
         /// </summary>
-        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(ref int recordCount, int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(ref recordCount, DAL.Product.TABLE_NAME, order, pageSize, pageIndex, query, DAL.Product.ALL_FIELDS);
+                return db.GetPage(ref recordCount, DAL.Product.SQL_TABLE, order, pageSize, pageIndex, query, DAL.Product.SQL_FIELD);
             }
         }
 
-        public DataTable GetList(int pageSize, int pageIndex = 1, SqlQuery query = null, string order = SQL_ORDER)
+        public DataTable GetList(int pageSize, int pageIndex = 1, IQuery query = null, string order = SQL_ORDER)
         {
             using (SqlDb db = new SqlDb())
             {
-                return db.GetPage(DAL.Product.TABLE_NAME, order, pageSize, pageIndex, query, DAL.Product.ALL_FIELDS);
+                return db.GetPage(DAL.Product.SQL_TABLE, order, pageSize, pageIndex, query, DAL.Product.SQL_FIELD);
             }
         }
 

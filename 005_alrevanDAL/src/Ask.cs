@@ -93,7 +93,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
                     new SqlParameter("@KeyID", item.KeyID),
                     new SqlParameter("@UserID", item.UserID),
                     new SqlParameter("@IsAudit", item.IsAudit),
@@ -124,7 +124,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(
+                using (IDataReader reader = db.ExecuteReader(
                     SQL_SELECT + " WHERE AskID = @AskID",
                     new SqlParameter("@AskID", askID)))
                 {

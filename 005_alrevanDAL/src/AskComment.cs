@@ -144,7 +144,7 @@ namespace alrevan.DAL
                 // The nine parameters match the VALUES list of SQL_INSERT in name; CommentID and
                 // PostDate are not sent, and the new CommentID comes back through the OUTPUT table
                 // variable.
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
             		new SqlParameter("@AskID", item.AskID),
             		new SqlParameter("@UserID", item.UserID),
             		new SqlParameter("@IsAudit", item.IsAudit),
@@ -173,7 +173,7 @@ namespace alrevan.DAL
         	using (SqlDb db = new SqlDb())
             {
             	alrevan.Model.AskComment item;
-            	using (SqlDataReader reader = db.ExecuteReader("SELECT CommentID,AskID,UserID,IsAudit,IsWap,Name,Email,Content,AgreeCount,IPAddr,PostDate FROM alrevan_AskComment WHERE CommentID = @CommentID",
+            	using (IDataReader reader = db.ExecuteReader("SELECT CommentID,AskID,UserID,IsAudit,IsWap,Name,Email,Content,AgreeCount,IPAddr,PostDate FROM alrevan_AskComment WHERE CommentID = @CommentID",
             			new SqlParameter("@CommentID", commentID)))
             	{
                 	// An unknown CommentID gives null rather than an exception.

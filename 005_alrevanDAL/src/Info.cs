@@ -110,7 +110,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
                     new SqlParameter("@Type", item.Type),
                     new SqlParameter("@UserID", item.UserID),
                     new SqlParameter("@IsAudit", item.IsAudit),
@@ -146,7 +146,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(
+                using (IDataReader reader = db.ExecuteReader(
                     SQL_SELECT + " WHERE InfoID = @InfoID",
                     new SqlParameter("@InfoID", infoID)))
                 {

@@ -76,7 +76,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
                     new SqlParameter("@InfoID", item.InfoID),
                     new SqlParameter("@UserID", item.UserID),
                     new SqlParameter("@IsAudit", item.IsAudit),
@@ -101,7 +101,7 @@ namespace alrevan.DAL
         {
             using (var db = new SqlDb())
             {
-                using (SqlDataReader reader = db.ExecuteReader(
+                using (IDataReader reader = db.ExecuteReader(
                     SQL_SELECT + " WHERE CommentID = @CommentID",
                     new SqlParameter("@CommentID", commentID)))
                 {

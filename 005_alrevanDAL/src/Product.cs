@@ -231,7 +231,7 @@ namespace alrevan.DAL
             {
                 // The 23 parameter names must match the VALUES list of SQL_INSERT one for one;
                 // ProductID and PostDate are not sent.
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
             		new SqlParameter("@Name", item.Name),
             		new SqlParameter("@Url", item.Url),
             		new SqlParameter("@Rewrite", item.Rewrite),
@@ -279,7 +279,7 @@ namespace alrevan.DAL
             	alrevan.Model.Product item;
             	// This query repeats SQL_SELECT with a WHERE clause instead of building on the
             	// constant, so a column added to one must be added to the other by hand.
-            	using (SqlDataReader reader = db.ExecuteReader("SELECT ProductID,Name,Url,Rewrite,Theme,Face,Par1,Par2,Par3,Par4,Par5,Par6,Par7,Par8,Par9,Par10,Price1,Price2,Price3,Amount,Enabled,IsTop,ViewCount,Content,PostDate FROM alrevan_Product WHERE ProductID = @ProductID",
+            	using (IDataReader reader = db.ExecuteReader("SELECT ProductID,Name,Url,Rewrite,Theme,Face,Par1,Par2,Par3,Par4,Par5,Par6,Par7,Par8,Par9,Par10,Price1,Price2,Price3,Amount,Enabled,IsTop,ViewCount,Content,PostDate FROM alrevan_Product WHERE ProductID = @ProductID",
             			new SqlParameter("@ProductID", productID)))
             	{
                 	// An unknown ProductID gives null rather than an exception.

@@ -107,7 +107,7 @@ namespace alrevan.DAL
             {
                 // The insert captures the new DictID through OUTPUT INTO a table variable and then
                 // selects it, so the key comes back as a one-row result set.
-                using (SqlDataReader reader = db.ExecuteReader(SQL_INSERT,
+                using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
             		new SqlParameter("@Type", item.Type),
             		new SqlParameter("@Name", item.Name),
             		new SqlParameter("@DisplayOrder", item.DisplayOrder)))
@@ -131,7 +131,7 @@ namespace alrevan.DAL
         	using (SqlDb db = new SqlDb())
             {
             	alrevan.Model.ProductDict item;
-            	using (SqlDataReader reader = db.ExecuteReader("SELECT DictID,Type,Name,DisplayOrder,CreateDate FROM alrevan_ProductDict WHERE DictID = @DictID",
+            	using (IDataReader reader = db.ExecuteReader("SELECT DictID,Type,Name,DisplayOrder,CreateDate FROM alrevan_ProductDict WHERE DictID = @DictID",
             			new SqlParameter("@DictID", dictID)))
             	{
                 	// A missing DictID gives null rather than an exception, so callers must check
