@@ -28,7 +28,7 @@ namespace alrevan.API
             HttpRequest request = Request;
             HttpResponse response = Response;
             alrevan.BLL.Comment bll = new alrevan.BLL.Comment();
-            AjaxResult result = bll.Post(request, response, Session, User, false);
+            Result result = bll.Post(request, response, Session, User, false);
             //是否 AJAX 提交
             if (request["Ajax"] == "1")
             {

@@ -36,7 +36,7 @@ namespace alrevan.API
             HttpRequest request = Request;
             HttpResponse response = Response;
             alrevan.BLL.JobTry bll = new alrevan.BLL.JobTry();
-            AjaxResult result = bll.Post(request, response, Session, Server);
+            Result result = bll.Post(request, response, Session, Server);
             //是否 AJAX 提交
             if (request["Ajax"] == "1")
             {

@@ -32,7 +32,7 @@ namespace alrevan.API
 
             if (request["Type"] == "Job")
             {
-                var job = new Job();
+                var job = new alrevan.BLL.Job();
 
                 // int.Parse throws on a missing or non-numeric id; a Type other than "Job" falls
                 // through to PostID.

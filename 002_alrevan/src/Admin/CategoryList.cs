@@ -12,7 +12,7 @@ using alrevan.WebControls;
 
 namespace alrevan.Admin
 {
-    public class CategoryList : Page
+    public class CategoryList : System.Web.UI.Page
     {
         protected Label lblSubTitle;
         protected TextBox txtName;

@@ -9,7 +9,7 @@ using alrevan.DBUtility;
 
 namespace alrevan.Admin
 {
-    public class Database : Page
+    public class Database : System.Web.UI.Page
     {
         protected Label lblName;
         protected Label lblSize;

@@ -38,7 +38,7 @@ namespace alrevan.Admin
         private void ControlBind()
         {
             //获取主题
-            var setting = new Setting();
+            var setting = new BLL.Setting();
             var config = setting.Get();
             DirectoryInfo them = new DirectoryInfo(MapPath("~/Theme/" + Text.IifNullOrWhiteSpace(config.Theme, "Default")));
             if (them.Exists)

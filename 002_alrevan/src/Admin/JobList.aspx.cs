@@ -39,7 +39,7 @@ namespace alrevan.Admin
                 where.And().Like("Area", search);
             }
 
-            rptList.DataSource = bll.GetList(out recordCount, pager.PageSize, pager.PageIndex, where, "ORDER BY JobID DESC");
+            rptList.DataSource = bll.GetList(ref recordCount, pager.PageSize, pager.PageIndex, where, "ORDER BY JobID DESC");
             rptList.DataBind();
             pager.RecordCount = recordCount;
             

@@ -9,7 +9,7 @@ using alrevan.Model;
 
 namespace alrevan.Admin
 {
-    public class JobTryView : Page
+    public class JobTryView : System.Web.UI.Page
     {
         protected Label lblRealName;
         protected Label lblSex;

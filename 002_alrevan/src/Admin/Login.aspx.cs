@@ -12,7 +12,7 @@ namespace alrevan.Admin
     /// <summary>
     /// 管理员登录
     /// </summary>
-    public class Login : Page
+    public class Login : System.Web.UI.Page
     {
         protected HtmlForm form1;
         protected TextBox txtUserName;

@@ -9,7 +9,7 @@ using alrevan.BLL;
 
 namespace alrevan.Admin
 {
-    public class ThemeList : Page
+    public class ThemeList : System.Web.UI.Page
     {
         protected alrevan.WebControls.Repeater rptList;
 
@@ -39,7 +39,7 @@ namespace alrevan.Admin
         /// </summary>
         private void PageBind()
         {
-            Setting bll = new Setting();
+            BLL.Setting bll = new BLL.Setting();
             alrevan.Model.Setting model = bll.Get();
             ArrayList list = new ArrayList();
             DirectoryInfo dir = new DirectoryInfo(Server.MapPath("~/Theme/"));
@@ -77,7 +77,7 @@ namespace alrevan.Admin
 
         protected void rptList_ItemCommand(object source, RepeaterCommandEventArgs e)
         {
-            Setting bll = new Setting();
+            BLL.Setting bll = new BLL.Setting();
             alrevan.Model.Setting model = bll.Get();
             if (e.CommandName == "Use")
             {

@@ -1,0 +1,1 @@
+<%@ Application Inherits="alrevan.Global" Language="C#" %>
