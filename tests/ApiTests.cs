@@ -160,7 +160,7 @@ namespace alrevan.Tests
     public class SwitchedOffSiteFixture : SiteFixture
     {
         public SwitchedOffSiteFixture()
-            : base("UPDATE alrevan_Setting SET AuthcodeEnabled = 0, CommentEnabled = 0, RssEnabled = 0, MapEnabled = 0, TotalType = 2;")
+            : base("UPDATE alrevan_Setting SET AuthcodeEnabled = 0, CommentEnabled = 0, RssEnabled = 0, MapEnabled = 0, TotalType = 2, SiteEnabled = 0;")
         {
         }
     }
@@ -183,6 +183,14 @@ namespace alrevan.Tests
             Assert.Contains("\"Code\":-3", site.Post(client, "API/Comment.ashx", "Action=Post&Ajax=1&PostID=1&Content=hi"));
             Assert.Equal("", client.GetStringAsync("API/Rss.ashx").Result);
             Assert.Equal("", client.GetStringAsync("API/Sitemap.ashx").Result);
+        }
+
+        [Fact]
+        public void ThemePagesAnswer503WhenTheSiteIsOff()
+        {
+            var response = site.Client().GetAsync("/").Result;
+            Assert.Equal(HttpStatusCode.ServiceUnavailable, response.StatusCode);
+            Assert.Equal(HttpStatusCode.OK, site.Client().GetAsync("API/Rss.ashx").Result.StatusCode);
         }
 
         [Fact]

@@ -54,9 +54,11 @@ namespace alrevan.Tests
         public SiteFixture() : this(null) { }
 
         /// <param name="settings">SQL run on the new database before the site reads its settings.</param>
-        protected SiteFixture(string settings)
+        /// <param name="prepare">Changes the copied web root before the site starts.</param>
+        protected SiteFixture(string settings, Action<string> prepare = null)
         {
             Copy(Path.Combine(Repo, "002_alrevan", "src"), Root);
+            if (prepare != null) prepare(Root);
             File.Delete(Path.Combine(Root, "App_Data", "alrevan.db"));
             Execute(File.ReadAllText(Path.Combine(Root, "App_Data", "alrevan.sql")) + settings);
 

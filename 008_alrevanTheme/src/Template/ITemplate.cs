@@ -14,7 +14,7 @@ namespace alrevan.Theme.Template
         /// Site settings that a template can read.
         /// </summary>
         Setting Setting { get; }
-        IPrincipal User { get; set; }
+        System.Security.Principal.IPrincipal User { get; set; }
         HttpRequest Request { get; set; }
         HttpResponse Response { get; set; }
         HttpSessionState Session { get; set; }

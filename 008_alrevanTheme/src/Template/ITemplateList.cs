@@ -5,7 +5,7 @@ namespace alrevan.Theme.Template
     /// <summary>
     /// 列表页模板接口
     /// </summary>
-    public interface ITemplateList : ITemplate
+    public interface ITemplateList
     {
         /// <summary>
         /// 第一页URL

@@ -12,7 +12,7 @@ namespace alrevan.Theme.Template.Category
         public List<alrevan.Model.Post> GetList(int count)
         {
             alrevan.BLL.Post bll = new alrevan.BLL.Post();
-            return DBUtility.Table.ToList(bll.GetList(count, 1, DBUtility.DbBase.GetQuery().Equal("CategoryID", this.Model.CategoryID).And().Equal("Enabled", true).And().NotEqual("IsHide", true), "ORDER BY IsTop DESC,PostID DESC"), DAL.Post.FillItem);
+            return DBUtility.Table.ToList<alrevan.Model.Post>(bll.GetList(count, 1, DBUtility.DbBase.GetQuery().Equal("CategoryID", this.Model.CategoryID).And().Equal("Enabled", true).And().NotEqual("IsHide", true), "ORDER BY IsTop DESC,PostID DESC"), DAL.Post.FillItem);
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace alrevan.Theme.Template.Category
         protected override List<alrevan.Model.Post> GetList(ref int recordCount)
         {
             alrevan.BLL.Post bll = new alrevan.BLL.Post();
-            return DBUtility.Table.ToList(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().Equal("CategoryID", this.Model.CategoryID).And().Equal("Enabled", true).And().NotEqual("IsHide", true), "ORDER BY IsTop DESC,PostID DESC"), alrevan.DAL.Post.FillItem);
+            return DBUtility.Table.ToList<alrevan.Model.Post>(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().Equal("CategoryID", this.Model.CategoryID).And().Equal("Enabled", true).And().NotEqual("IsHide", true), "ORDER BY IsTop DESC,PostID DESC"), alrevan.DAL.Post.FillItem);
         }
 
         /// <summary>

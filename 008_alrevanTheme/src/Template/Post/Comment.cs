@@ -22,7 +22,7 @@ namespace alrevan.Theme.Template.Post
             // A CommentSort of 1 means newest first. Any other value means oldest first.
             string order = "ORDER BY alrevan_Comment.CommentID" + (settingA.CommentSort == 1 ? " DESC" : " ASC");
 
-            return DBUtility.Table.ToList(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
+            return DBUtility.Table.ToList<alrevan.Model.Comment>(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace alrevan.Theme.Template.Post
             if (Text.IsNullOrWhiteSpace(order))
                 order = "ORDER BY alrevan_Comment.CommentID" + (settingA.CommentSort == 1 ? " DESC" : " ASC");
 
-            return DBUtility.Table.ToList(bll.GetList(count, 1, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
+            return DBUtility.Table.ToList<alrevan.Model.Comment>(bll.GetList(count, 1, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
         }
 
         /// <summary>
