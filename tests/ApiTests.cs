@@ -147,6 +147,16 @@ namespace alrevan.Tests
         }
 
         [Fact]
+        public void WapDomainGetsTheDesktopSiteWhileWapIsOff()
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, "/");
+            request.Headers.Host = "wap.test";
+            var response = site.Client().SendAsync(request).Result;
+            Assert.Equal("text/html", response.Content.Headers.ContentType.MediaType);
+            Assert.Contains("<!DOCTYPE html>", response.Content.ReadAsStringAsync().Result);
+        }
+
+        [Fact]
         public void ViewCountsEveryRequest()
         {
             int post = NewPost(null);

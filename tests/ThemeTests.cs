@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using alrevan.Theme.Template;
 using Xunit;
@@ -40,7 +41,7 @@ namespace alrevan.Tests
     public class ThemeSiteFixture : SiteFixture
     {
         public ThemeSiteFixture()
-            : base("UPDATE alrevan_Setting SET CacheEnabled = 1, CacheType = 4, PageSize = 2;INSERT INTO alrevan_Category (Name, Url) VALUES ('News', '/Category/1');", root =>
+            : base("UPDATE alrevan_Setting SET CacheEnabled = 1, CacheType = 4, PageSize = 2, WapEnabled = 1, WapDomain = 'wap.test', SiteUrl = 'http://www.test/';INSERT INTO alrevan_Category (Name, Url) VALUES ('News', '/Category/1');", root =>
             {
                 string config = Path.Combine(root, "web.config");
                 File.WriteAllText(config, File.ReadAllText(config).Replace("<alrevan.Theme>\\n    <urls />".Replace("\\n", "\n"),
@@ -176,6 +177,34 @@ namespace alrevan.Tests
         {
             Assert.Equal("<p>about alrevan</p>", Get("/About"));
             Assert.Contains("<h2>News</h2>", Get("/Latest"));
+        }
+
+        HttpResponseMessage GetWap(string path, string userAgent)
+        {
+            var request = new HttpRequestMessage(HttpMethod.Get, path);
+            request.Headers.Host = "wap.test";
+            request.Headers.UserAgent.ParseAdd(userAgent);
+            return site.Client().SendAsync(request).Result;
+        }
+
+        [Fact]
+        public void WapDomainGetsThePostAsWml()
+        {
+            var post = NewPost(1, "wap-post");
+            var response = GetWap("/" + post.PostID, "Nokia6300/2.0");
+            Assert.Equal("text/vnd.wap.wml", response.Content.Headers.ContentType.MediaType);
+            string wml = response.Content.ReadAsStringAsync().Result;
+            Assert.Contains("<card id=\"post\" title=\"wap-post\">", wml);
+            Assert.Contains("\nwap-post\n", wml);
+            Assert.Equal("text/html", site.Client().GetAsync("/" + post.PostID).Result.Content.Headers.ContentType.MediaType);
+        }
+
+        [Fact]
+        public void WapDomainSendsWindowsBrowsersToTheSite()
+        {
+            var response = GetWap("/", "Mozilla/5.0 (Windows NT 10.0; Win64; x64)");
+            Assert.Equal(HttpStatusCode.Found, response.StatusCode);
+            Assert.Equal("http://www.test/", response.Headers.Location.ToString());
         }
 
         [Fact]
