@@ -184,7 +184,7 @@ namespace alrevan.Common
         private static T EvalConvertTo<T>(object obj)
         {
             if (obj == null || DBNull.Value.Equals(obj)) { return default(T); }
-            return (T)Convert.ChangeType(obj, typeof(T));
+            return (T)Convert.ChangeType(obj, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
         }
 
         /// <summary>
