@@ -130,6 +130,10 @@ namespace alrevan.Tests
             using (var small = Image.FromStream(thumb.Content.ReadAsStreamAsync().Result))
                 Assert.Equal(new Size(10, 10), small.Size);
 
+            File.WriteAllBytes(Path.Combine(site.Root, "upfile", "mask.png"), image.ToArray());
+            string masked = admin.PostAsync("API/Upfile.ashx?Action=Upfile&PicMask=1&FileName=pics/b.png&Length=" + image.Length, new ByteArrayContent(image.ToArray())).Result.Content.ReadAsStringAsync().Result;
+            Assert.Equal(new Uri(site.BaseUri, "upfile/pics/b.jpg").ToString(), masked);
+
             admin.GetAsync("API/Upfile.ashx?Action=DelFile&Url=" + Uri.EscapeDataString(url)).Result.EnsureSuccessStatusCode();
             Assert.False(File.Exists(Path.Combine(site.Root, "upfile", "pics", "a.png")));
             admin.GetAsync("API/Upfile.ashx?Action=DelDir&Path=pics").Result.EnsureSuccessStatusCode();

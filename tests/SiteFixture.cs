@@ -51,7 +51,7 @@ namespace alrevan.Tests
             return port;
         }
 
-        public SiteFixture() : this("UPDATE alrevan_Setting SET WapDomain = 'wap.test';") { }
+        public SiteFixture() : this("UPDATE alrevan_Setting SET WapDomain = 'wap.test', PicMaskEnabled = 1, PicMaskFile = '/upfile/mask.png';") { }
 
         /// <param name="settings">SQL run on the new database before the site reads its settings.</param>
         /// <param name="prepare">Changes the copied web root before the site starts.</param>
