@@ -17,15 +17,13 @@ namespace alrevan.Tests
     /// </summary>
     public class AdminPage
     {
-        readonly SiteFixture site;
         readonly HttpClient client;
         string path;
         public string Html;
         public HttpResponseMessage Response;
 
-        public AdminPage(SiteFixture site, HttpClient client, string path)
+        public AdminPage(HttpClient client, string path)
         {
-            this.site = site;
             this.client = client;
             Open(path);
         }
@@ -129,16 +127,15 @@ namespace alrevan.Tests
 
         AdminPage Open(string path)
         {
-            return new AdminPage(site, admin, path);
+            return new AdminPage(admin, path);
         }
 
         [Fact]
         public void LoginChecksCaptchaPasswordAndLock()
         {
-            var cookies = new CookieContainer();
-            var client = site.Client(cookies);
+            var client = site.Client();
             string code = site.SolveCaptcha(client);
-            var login = new AdminPage(site, client, "Login.aspx");
+            var login = new AdminPage(client, "Login.aspx");
             Assert.Equal("验证码错误", login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "admin", "txtAuthcode", "0").Message);
             Assert.Equal("用户名或密码错误", login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "x", "txtAuthcode", code).Message);
 
