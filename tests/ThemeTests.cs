@@ -41,7 +41,7 @@ namespace alrevan.Tests
     public class ThemeSiteFixture : SiteFixture
     {
         public ThemeSiteFixture()
-            : base("UPDATE alrevan_Setting SET CacheEnabled = 1, CacheType = 4, PageSize = 2, WapEnabled = 1, WapDomain = 'wap.test', SiteUrl = 'http://www.test/';INSERT INTO alrevan_Category (Name, Url) VALUES ('News', '/Category/1');", root =>
+            : base("UPDATE alrevan_Setting SET CacheEnabled = 1, CacheType = 4, PageSize = 2, CodeHead = '<meta name=\"head-code\" />', CodeFoot = '<!--foot-code-->', WapEnabled = 1, WapDomain = 'wap.test', SiteUrl = 'http://www.test/';INSERT INTO alrevan_Category (Name, Url) VALUES ('News', '/Category/1');", root =>
             {
                 string config = Path.Combine(root, "web.config");
                 File.WriteAllText(config, File.ReadAllText(config).Replace("<alrevan.Theme>\\n    <urls />".Replace("\\n", "\n"),
@@ -94,6 +94,8 @@ namespace alrevan.Tests
             Assert.Contains("<a href=\"/Category/1\">News</a>", html);
             Assert.Contains(">home-post</a>", html);
             Assert.Contains("<a href=\"http://friend.example/\">friend</a>", html);
+            Assert.Contains("<meta name=\"head-code\" />\n</head>", html);
+            Assert.Contains("<!--foot-code-->\n</body>", html);
             Assert.True(response.Headers.CacheControl.Public);
             Assert.NotNull(response.Content.Headers.Expires);
         }
@@ -109,6 +111,30 @@ namespace alrevan.Tests
             Assert.Contains("<a href=\"/Category/" + id + "/Page/2\">2</a>", first);
             Assert.Contains(">item1</a>", Get("/Category/" + id + "/Page/2"));
             Assert.Contains("<a href=\"/paged/Page/2\">2</a>", Get("/paged"));
+        }
+
+        [Fact]
+        public void RewriteUrlEndingInSlashAnswers()
+        {
+            NewCategory("talk", "/talk/");
+            Assert.Contains("<h2>talk</h2>", Get("/talk/"));
+        }
+
+        [Fact]
+        public void ParallelRequestsEachGetTheirOwnPage()
+        {
+            Get("/");
+            Get("/Job");
+            var responses = new System.Threading.Tasks.Task<HttpResponseMessage>[40];
+            for (int i = 0; i < responses.Length; i++)
+                responses[i] = site.Client().GetAsync(i % 2 == 0 ? "/" : "/Job");
+            for (int i = 0; i < responses.Length; i++)
+            {
+                Assert.Equal(HttpStatusCode.OK, responses[i].Result.StatusCode);
+                string page = responses[i].Result.Content.ReadAsStringAsync().Result;
+                Assert.Contains(i % 2 == 0 ? "<h2>最新文章</h2>" : "<h2>招聘</h2>", page);
+                Assert.EndsWith("</html>", page.TrimEnd());
+            }
         }
 
         [Fact]
@@ -197,6 +223,15 @@ namespace alrevan.Tests
             Assert.Contains("<card id=\"post\" title=\"wap-post\">", wml);
             Assert.Contains("\nwap-post\n", wml);
             Assert.Equal("text/html", site.Client().GetAsync("/" + post.PostID).Result.Content.Headers.ContentType.MediaType);
+        }
+
+        [Fact]
+        public void WapLinksUseThePathsTheWapSiteServes()
+        {
+            int id = NewCategory("wap-rewrite", "/wap-rewrite");
+            string wml = GetWap("/", "Nokia6300/2.0").Content.ReadAsStringAsync().Result;
+            Assert.Contains("<a href=\"/Category/" + id + "\">wap-rewrite</a>", wml);
+            Assert.Equal(HttpStatusCode.OK, GetWap("/Category/" + id, "Nokia6300/2.0").StatusCode);
         }
 
         [Fact]

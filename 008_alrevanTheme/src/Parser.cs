@@ -54,7 +54,7 @@ namespace alrevan.Theme
         /// </summary>
         public static string Parse<T>(string path, Func<T, T> activator) where T : ITemplate
         {
-            return Render(SERVICE.GetTemplate(path, typeof(T), activator == null ? null : new Func<ITemplate, ITemplate>(i => activator((T)i))));
+            return Render(SERVICE, path, typeof(T), activator == null ? null : new Func<ITemplate, ITemplate>(i => activator((T)i)));
         }
 
         /// <summary>
@@ -62,18 +62,28 @@ namespace alrevan.Theme
         /// </summary>
         public static string Parse<T>(string path, ITemplateService service, Action<T> activator) where T : ITemplate
         {
-            return Render((service ?? SERVICE).GetTemplate(path, typeof(T), activator == null ? null : new Func<ITemplate, ITemplate>(i => { activator((T)i); return i; })));
+            return Render(service ?? SERVICE, path, typeof(T), activator == null ? null : new Func<ITemplate, ITemplate>(i => { activator((T)i); return i; }));
         }
 
-        private static string Render(ITemplate template)
+        private static readonly object RENDERING = new object();
+
+        /// <summary>
+        /// The service hands every request the one cached instance, so one request at a time takes,
+        /// sets up, renders and clears it.
+        /// </summary>
+        private static string Render(ITemplateService service, string path, Type templateType, Func<ITemplate, ITemplate> activator)
         {
-            try
+            lock (RENDERING)
             {
-                return template.Render();
-            }
-            finally
-            {
-                template.Clear();
+                ITemplate template = service.GetTemplate(path, templateType, activator);
+                try
+                {
+                    return template.Render();
+                }
+                finally
+                {
+                    template.Clear();
+                }
             }
         }
     }

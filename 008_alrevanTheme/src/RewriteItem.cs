@@ -12,17 +12,17 @@ namespace alrevan.Theme
         public int KeyID { get; set; }
 
         /// <summary>
-        /// Finds the category, post or job whose Url is the requested path, in that order; null
-        /// when none has it.
+        /// Finds the category, post or job whose Url is the requested path, or that path with one
+        /// trailing '/', in that order; null when none has it.
         /// </summary>
         public static RewriteItem GetRewrite(string url)
         {
             using (IDb db = DbBase.GetDb())
             using (IDataReader reader = db.ExecuteReader(
-                "SELECT 1 AS Type,CategoryID AS KeyID FROM alrevan_Category WHERE Url = @Url " +
-                "UNION ALL SELECT 2,PostID FROM alrevan_Post WHERE Url = @Url " +
-                "UNION ALL SELECT 3,JobID FROM alrevan_Job WHERE Url = @Url",
-                db.CreateParameter("Url", url)))
+                "SELECT 1 AS Type,CategoryID AS KeyID FROM alrevan_Category WHERE Url IN (@Url,@UrlSlash) " +
+                "UNION ALL SELECT 2,PostID FROM alrevan_Post WHERE Url IN (@Url,@UrlSlash) " +
+                "UNION ALL SELECT 3,JobID FROM alrevan_Job WHERE Url IN (@Url,@UrlSlash)",
+                db.CreateParameter("Url", url), db.CreateParameter("UrlSlash", url + "/")))
             {
                 if (!reader.Read()) return null;
                 return new RewriteItem { Type = Reader.GetInt32(reader, "Type"), KeyID = Reader.GetInt32(reader, "KeyID") };
