@@ -177,6 +177,7 @@ namespace alrevan.Tests
         [Fact]
         public void SettingsAreSaved()
         {
+            Assert.Null(Open("Setting.aspx").Click("btnSave", "txtPageSize", "abc").Message);
             var page = Open("Setting.aspx");
             Assert.Equal("保存设置成功", page.Click("btnSave", "txtSiteName", "站点二", "dropCommentSort", "1").Message);
             var setting = new BLL.Setting();
@@ -191,8 +192,11 @@ namespace alrevan.Tests
         public void CategoriesAreAddedEditedReorderedAndDeleted()
         {
             var page = Open("CategoryList.aspx");
-            Assert.Equal("添加栏目成功", page.Click("btnEdit", "txtName", "cat-a", "txtRewrite", "/cat-a").Message);
             var bll = new BLL.Category();
+            int count = bll.GetList().Count;
+            Assert.Null(page.Click("btnEdit", "txtName", "", "txtRewrite", "/nameless").Message);
+            Assert.Equal(count, bll.GetList().Count);
+            Assert.Equal("添加栏目成功", page.Click("btnEdit", "txtName", "cat-a", "txtRewrite", "/cat-a").Message);
             var added = bll.GetList().Single(c => c.Name == "cat-a");
             Assert.Equal("/cat-a", added.Url);
 
@@ -202,7 +206,7 @@ namespace alrevan.Tests
             Assert.Equal("/Category/" + added.CategoryID, bll.GetByCategoryID(added.CategoryID).Url);
 
             string order = "rptList$ctl0" + (row + 1) + "$txtDisplayOrder";
-            Assert.Equal("更新列表成功", page.Click("btnUpdateList", order, "7").Message);
+            Assert.Equal("更新列表成功", page.Click("btnUpdateList", order, "7", "contentRightPlaceHolder$txtName", "").Message);
             Assert.Equal(7, bll.GetByCategoryID(added.CategoryID).DisplayOrder);
 
             Assert.Equal("删除栏目成功", page.Link("删除", bll.GetList().FindIndex(c => c.CategoryID == added.CategoryID)).Message);
@@ -310,7 +314,9 @@ namespace alrevan.Tests
             Assert.Equal("备份数据库成功", page.Click("btnBackup").Message);
             string file = Regex.Match(page.Html, "FileName=([^'\"]+)").Groups[1].Value;
             var download = admin.GetAsync("Admin/Database.aspx?Action=Down&FileName=" + file).Result;
-            Assert.Equal("SQLite format 3", System.Text.Encoding.ASCII.GetString(download.Content.ReadAsByteArrayAsync().Result, 0, 15));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(site.Root, "Backup", HttpUtility.UrlDecode(file))), download.Content.ReadAsByteArrayAsync().Result);
+            Assert.Equal(HttpStatusCode.NotFound, site.Client().GetAsync("Backup/" + file).Result.StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, site.Client().GetAsync("App_Data/alrevan.db").Result.StatusCode);
             Assert.Equal("删除数据备份文件成功", page.Link("删除").Message);
             Assert.Empty(Directory.GetFiles(Path.Combine(site.Root, "Backup")));
 

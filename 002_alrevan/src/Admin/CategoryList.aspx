@@ -18,12 +18,12 @@
 </asp:Content>
 <asp:Content ContentPlaceHolderID="contentRightPlaceHolder" runat="server">
 <h3><asp:Label ID="lblSubTitle" runat="server" /></h3>
-<p>名称 <asp:TextBox ID="txtName" runat="server" /></p>
+<p>名称 <asp:TextBox ID="txtName" runat="server" /> <asp:RequiredFieldValidator runat="server" ControlToValidate="txtName" ErrorMessage="请输入栏目名称" ValidationGroup="Edit" /></p>
 <p><asp:CheckBox ID="chkRssEnabled" runat="server" Text="输出 RSS" Checked="true" /> <asp:CheckBox ID="chkMapEnabled" runat="server" Text="输出网站地图" Checked="true" /></p>
 <p>URL 重写 <asp:TextBox ID="txtRewrite" runat="server" /></p>
 <p>首页模板 <asp:DropDownList ID="dropHomeTheme" runat="server"><asp:ListItem Value="">(列表)</asp:ListItem></asp:DropDownList></p>
 <p>列表模板 <asp:DropDownList ID="dropListTheme" runat="server"><asp:ListItem Value="">(默认)</asp:ListItem></asp:DropDownList></p>
 <p>文章模板 <asp:DropDownList ID="dropPostTheme" runat="server"><asp:ListItem Value="">(默认)</asp:ListItem></asp:DropDownList></p>
 <p>排序 <asp:TextBox ID="txtDisplayOrder" runat="server" Columns="4" Text="0" /></p>
-<p><asp:Button ID="btnEdit" runat="server" OnClick="btnEdit_Click" /> <asp:Button ID="btnCancel" runat="server" Text="取消" OnClick="btnCancel_Click" /></p>
+<p><asp:Button ID="btnEdit" runat="server" OnClick="btnEdit_Click" ValidationGroup="Edit" /> <asp:Button ID="btnCancel" runat="server" Text="取消" OnClick="btnCancel_Click" /></p>
 </asp:Content>

@@ -80,7 +80,7 @@ namespace alrevan.Admin
                     Response.Clear();
                     Response.AddHeader("Content-Disposition", "attachment; filename=" + Text.UrlEncode(fileName, null));
                     Response.WriteFile(filePath);
-                    return;
+                    Response.End();
                 }
                 //绑定页数据
                 PageBind();

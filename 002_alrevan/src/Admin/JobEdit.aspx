@@ -2,7 +2,7 @@
 <asp:Content ContentPlaceHolderID="contentTitlePlaceHolder" runat="server"><asp:Label ID="lblTitle" runat="server" /></asp:Content>
 <asp:Content ContentPlaceHolderID="contentPlaceHolder" runat="server">
 <table>
-<tr><td>职位名称</td><td><asp:TextBox ID="txtName" runat="server" /> <asp:CheckBox ID="chkEnabled" runat="server" Text="启用" Checked="true" /></td></tr>
+<tr><td>职位名称</td><td><asp:TextBox ID="txtName" runat="server" /> <asp:RequiredFieldValidator runat="server" ControlToValidate="txtName" ErrorMessage="请输入职位名称" /> <asp:CheckBox ID="chkEnabled" runat="server" Text="启用" Checked="true" /></td></tr>
 <tr><td>URL 重写</td><td><asp:TextBox ID="txtRewrite" runat="server" /></td></tr>
 <tr><td>模板</td><td><asp:DropDownList ID="dropTheme" runat="server"><asp:ListItem Value="">(默认)</asp:ListItem></asp:DropDownList></td></tr>
 <tr><td>性质</td><td><asp:DropDownList ID="dropType" runat="server" /></td></tr>

@@ -14,9 +14,9 @@
 </asp:Content>
 <asp:Content ContentPlaceHolderID="contentRightPlaceHolder" runat="server">
 <h3><asp:Label ID="lblSubTitle" runat="server" /></h3>
-<p>名称 <asp:TextBox ID="txtName" runat="server" /></p>
-<p>地址 <asp:TextBox ID="txtUrl" runat="server" /></p>
+<p>名称 <asp:TextBox ID="txtName" runat="server" /> <asp:RequiredFieldValidator runat="server" ControlToValidate="txtName" ErrorMessage="请输入链接名称" ValidationGroup="Edit" /></p>
+<p>地址 <asp:TextBox ID="txtUrl" runat="server" /> <asp:RequiredFieldValidator runat="server" ControlToValidate="txtUrl" ErrorMessage="请输入链接地址" ValidationGroup="Edit" /></p>
 <p>标志 <asp:TextBox ID="txtLogo" runat="server" /></p>
 <p>排序 <asp:TextBox ID="txtDisplayOrder" runat="server" Columns="4" Text="0" /></p>
-<p><asp:Button ID="btnEdit" runat="server" OnClick="btnEdit_Click" /> <asp:Button ID="btnCancel" runat="server" Text="取消" OnClick="btnCancel_Click" /></p>
+<p><asp:Button ID="btnEdit" runat="server" OnClick="btnEdit_Click" ValidationGroup="Edit" /> <asp:Button ID="btnCancel" runat="server" Text="取消" OnClick="btnCancel_Click" /></p>
 </asp:Content>

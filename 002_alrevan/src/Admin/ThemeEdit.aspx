@@ -13,6 +13,6 @@
 <p>文件 <asp:Label ID="lblPath" runat="server" /></p>
 <p><asp:TextBox ID="txtContent" runat="server" TextMode="MultiLine" Rows="25" Columns="100" /></p>
 <p><asp:Button ID="btnSave" runat="server" Text="保存文件" OnClick="btnSave_Click" Enabled="false" />
-新文件名 <asp:TextBox ID="txtName" runat="server" /> <asp:Button ID="btnNew" runat="server" Text="以此内容新建" OnClick="btnNew_Click" /></p>
+新文件名 <asp:TextBox ID="txtName" runat="server" /> <asp:RequiredFieldValidator runat="server" ControlToValidate="txtName" ErrorMessage="请输入文件名" ValidationGroup="New" /> <asp:Button ID="btnNew" runat="server" Text="以此内容新建" OnClick="btnNew_Click" ValidationGroup="New" /></p>
 <p><a href="ThemeList.aspx">返回主题列表</a></p>
 </asp:Content>
