@@ -138,11 +138,12 @@ namespace alrevan.Tests
             var login = new AdminPage(client, "Login.aspx");
             Assert.Equal("验证码错误", login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "admin", "txtAuthcode", "0").Message);
             Assert.Equal("用户名或密码错误", login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "x", "txtAuthcode", code).Message);
+            Assert.Equal("验证码错误", login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "admin", "txtAuthcode", code).Message);
 
             site.Execute("INSERT INTO alrevan_User (UserName, PassWord, IsLock) VALUES ('locked', {0}, 1)", Common.Text.HashMD5("p"));
-            Assert.Equal("帐号被锁定，无法登陆", login.Click("btnLogin", "txtUserName", "locked", "txtPassWord", "p", "txtAuthcode", code).Message);
+            Assert.Equal("帐号被锁定，无法登陆", login.Click("btnLogin", "txtUserName", "locked", "txtPassWord", "p", "txtAuthcode", site.SolveCaptcha(client)).Message);
 
-            login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "admin", "txtAuthcode", code);
+            login.Click("btnLogin", "txtUserName", "admin", "txtPassWord", "admin", "txtAuthcode", site.SolveCaptcha(client));
             Assert.Equal(HttpStatusCode.Found, login.Response.StatusCode);
             Assert.Equal(HttpStatusCode.OK, client.GetAsync("Admin/Setting.aspx").Result.StatusCode);
 
@@ -278,6 +279,9 @@ namespace alrevan.Tests
             page.Link("编辑");
             Assert.Equal("编辑连接成功", page.Click("btnEdit", "contentRightPlaceHolder$txtName", "link-b").Message);
             Assert.Equal("link-b", new BLL.Link().GetList().Single().Name);
+            Assert.Equal("添加连接成功", page.Click("btnEdit", "contentRightPlaceHolder$txtName", "link-c").Message);
+            Assert.Equal(new[] { "link-b", "link-c" }, new BLL.Link().GetList().Select(l => l.Name).OrderBy(n => n));
+            Assert.Equal("删除连接成功", page.Link("删除").Message);
             Assert.Equal("删除连接成功", page.Link("删除").Message);
             Assert.Empty(new BLL.Link().GetList());
         }

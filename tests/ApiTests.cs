@@ -50,9 +50,10 @@ namespace alrevan.Tests
 
             string code = site.SolveCaptcha(client);
             string form = "Action=Post&Ajax=1&Authcode=" + code + "&PostID=";
-            Assert.Equal("{\"Code\":0,\"Msg\":\"发表评论成功！\"}", site.Post(client, "API/Comment.ashx", form + open + "&Content=hi&Name=n"));
             Assert.Contains("\"Code\":-2", site.Post(client, "API/Comment.ashx", form + open + "&Content=+"));
             Assert.Contains("\"Code\":-4", site.Post(client, "API/Comment.ashx", form + closed + "&Content=hi"));
+            Assert.Equal("{\"Code\":0,\"Msg\":\"发表评论成功！\"}", site.Post(client, "API/Comment.ashx", form + open + "&Content=hi&Name=n"));
+            Assert.Contains("\"Code\":-1", site.Post(client, "API/Comment.ashx", form + open + "&Content=hi&Name=n"));
             Assert.Equal(1, Convert.ToInt32(site.Scalar("SELECT CommentCount FROM alrevan_Post WHERE PostID = {0}", open)));
             Assert.True(new BLL.Comment().GetByCommentID(Convert.ToInt32(site.Scalar("SELECT MAX(CommentID) FROM alrevan_Comment"))).IsAudit);
 
@@ -64,6 +65,7 @@ namespace alrevan.Tests
                 new System.Collections.Generic.KeyValuePair<string, string>("Url", "/" + open) })).Result;
             Assert.Equal(HttpStatusCode.Found, redirect.StatusCode);
             Assert.Equal("/" + open, redirect.Headers.Location.OriginalString);
+            Assert.Equal("/", client.PostAsync("API/Comment.ashx", new StringContent("Action=Post&Url=http%3A%2F%2Felsewhere.test%2F", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Headers.Location.OriginalString);
         }
 
         [Fact]
@@ -83,6 +85,8 @@ namespace alrevan.Tests
             };
             Assert.Contains("\"Code\":-4", apply("cv.exe"));
             Assert.Contains("\"Code\":0", apply("cv.pdf"));
+            Assert.Contains("\"Code\":-1", apply("cv.pdf"));
+            Assert.Equal("/", client.PostAsync("API/Job.ashx", new StringContent("Action=TryPost&Url=%2F%2Felsewhere.test%2F", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result.Headers.Location.OriginalString);
 
             var stored = new BLL.JobTry().GetByTryID(Convert.ToInt32(site.Scalar("SELECT MAX(TryID) FROM alrevan_JobTry")));
             Assert.Equal(new DateTime(1990, 1, 2), stored.Bday);
@@ -124,6 +128,7 @@ namespace alrevan.Tests
             string url = admin.PostAsync("API/Upfile.ashx?Action=Upfile&FileName=pics/a.png&Length=" + image.Length, new ByteArrayContent(image.ToArray())).Result.Content.ReadAsStringAsync().Result;
             Assert.Equal(new Uri(site.BaseUri, "upfile/pics/a.png").ToString(), url);
             Assert.Contains("<url>" + url + "</url>", admin.GetStringAsync("API/Upfile.ashx?Action=List&Path=pics").Result);
+            Assert.Equal(HttpStatusCode.InternalServerError, admin.GetAsync("API/Upfile.ashx?Action=List&Path=..").Result.StatusCode);
 
             var thumb = site.Client().GetAsync("API/Thumb.ashx?Size=10,10&Mode=Cut&Url=" + Uri.EscapeDataString(url)).Result;
             Assert.Equal("image/jpeg", thumb.Content.Headers.ContentType.MediaType);

@@ -68,6 +68,8 @@ namespace alrevan.API
             response.ContentType = "image/jpeg";
             response.Charset = null;
 
+            // RAND is shared by every request, and Random is not safe across threads.
+            lock (RAND)
             using(var font = new Font("Arial Black", FONTSIZE, GraphicsUnit.Pixel))
             using(var bitmap = new Bitmap(WIDTH, HEIGHT))
             using(var g = Graphics.FromImage(bitmap))

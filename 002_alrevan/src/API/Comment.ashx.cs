@@ -35,8 +35,11 @@ namespace alrevan.API
                 WriteJSON(result);
                 return;
             }
-            //普通跳转
-            response.Redirect(request["Url"] ?? request.UrlReferrer.ToString());
+            //普通跳转（只跳转到本站的路径）
+            string url = request["Url"];
+            if (url == null || !url.StartsWith("/") || url.StartsWith("//") || url.StartsWith("/\\"))
+                url = request.UrlReferrer == null ? "/" : request.UrlReferrer.ToString();
+            response.Redirect(url);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace alrevan.API
                     }
                     xml.WriteElementString("link", new Uri(request.Url, i.Url).ToString());
                     xml.WriteElementString("author", i.Author);
-                    xml.WriteElementString("pubDate", i.PostDate.ToString("yyy-MM-ddTHH:mm:sszzz"));
+                    xml.WriteElementString("pubDate", i.PostDate.ToUniversalTime().ToString("r"));
                     xml.WriteEndElement();
                 }
             }

@@ -43,7 +43,7 @@ namespace alrevan.API
                 return path;
             }
 
-            if (Regex.IsMatch(path, @"\.+(\\|/)", RegexOptions.Compiled))
+            if (Regex.IsMatch(path, @"\.+(\\|/|$)", RegexOptions.Compiled))
             {
                 throw new SecurityException();
             }
@@ -266,6 +266,7 @@ namespace alrevan.API
                     Img.Mask(image, picMask, (System.Drawing.ContentAlignment)config.PicMaskPos);
                     Img.SaveJpeg(image, config.PicQuality, fileName);
                 }
+                picMask.Dispose();
                 length = input.Length;
             }
             else

@@ -169,6 +169,10 @@ namespace alrevan.Admin
                 {
                     //编辑结束
                     EditEnd();
+                    //添加开始
+                    AddBegin();
+                    //重置控件数据
+                    ControlReset();
                     //绑定页数据
                     PageBind();
                     Utils.ShowInfo(this, "编辑栏目成功");
@@ -212,7 +216,7 @@ namespace alrevan.Admin
                 HiddenField hidSelectID = i.FindControl("hidSelectID") as HiddenField;
                 if (hidSelectID != null)
                 {
-                    bll.UpdateList(int.Parse(hidSelectID.Value), ((TextBox)i.FindControl("txtName")).Text, int.Parse(((TextBox)i.FindControl("txtDisplayOrder")).Text));
+                    bll.UpdateList(int.Parse(hidSelectID.Value), ((TextBox)i.FindControl("txtName")).Text, ((TextBox)i.FindControl("txtDisplayOrder")).Get<int>(int.Parse));
                 }
             }
             //绑定页数据

@@ -135,6 +135,9 @@ namespace alrevan.Admin
                 else
                 {
                     EditEnd();
+                    // Back to add mode, so the next entry is inserted, not written over this one.
+                    AddBegin();
+                    ControlReset();
                     PageBind();
                     Utils.ShowInfo(this, "编辑连接成功");
                 }

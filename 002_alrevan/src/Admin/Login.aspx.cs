@@ -77,6 +77,8 @@ namespace alrevan.Admin
                     Utils.ShowError(this, "验证码错误");
                     return;
                 }
+                //验证码只用一次
+                Session.Remove("Authcode");
 
                 BLL.User bll = new BLL.User();
 
