@@ -223,6 +223,11 @@ namespace alrevan.Tests
             bll.Update(item);
             Assert.NotSame(item, bll.Get());
             Assert.Equal("renamed", bll.Get().SiteName);
+            var row = DAL.Setting.Get();
+            bll.Delete();
+            row.SiteName = "again";
+            bll.Insert(row);
+            Assert.Equal("again", bll.Get().SiteName);
 
             var category = new DT.Category { Name = "c" };
             new BLL.Category().Insert(category);

@@ -102,6 +102,8 @@ namespace alrevan.BLL
                 if (user.IsAdmin) item.IsAudit = true;
             }
 
+            // The code is used up by an accepted question.
+            session.Remove("Authcode");
             this.Insert(item);
 
             HttpCookie cookie = new HttpCookie("alrevan.UserName", item.Name.UrlEncode()) { Expires = DateTime.Now.AddYears(5) };

@@ -123,6 +123,8 @@ namespace alrevan.BLL
                 if (user.IsAdmin) item.IsAudit = true;
             }
 
+            // The code is used up by an accepted answer.
+            session.Remove("Authcode");
             this.Insert(item);
 
             // Name and e-mail are remembered for five years so the form can be prefilled.

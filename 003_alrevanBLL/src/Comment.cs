@@ -80,11 +80,10 @@ namespace alrevan.BLL
         public int Delete(int commentID)
         {
             // The counters are lowered before the delete because the subqueries find the post and
-            // category through the comment row. The site total is lowered even when the ID matches
-            // no comment.
+            // category through the comment row, so an ID that matches no comment lowers nothing.
             using (IDb db = DbBase.GetDb())
                 db.ExecuteNonQuery(
-                    "UPDATE alrevan_Setting SET CommentCount = CommentCount - 1;" +
+                    "UPDATE alrevan_Setting SET CommentCount = CommentCount - (SELECT COUNT(0) FROM alrevan_Comment WHERE CommentID = @CommentID);" +
                     "UPDATE alrevan_Category SET CommentCount = CommentCount - 1 WHERE CategoryID IN (SELECT alrevan_Post.CategoryID FROM alrevan_Comment INNER JOIN alrevan_Post ON alrevan_Comment.PostID = alrevan_Post.PostID WHERE alrevan_Comment.CommentID = @CommentID);" +
                     "UPDATE alrevan_Post SET CommentCount = CommentCount - 1 WHERE PostID IN (SELECT PostID FROM alrevan_Comment WHERE CommentID = @CommentID)",
                     db.CreateParameter("CommentID", commentID)
@@ -176,6 +175,8 @@ namespace alrevan.BLL
                     item.IsAudit = true;
             }
 
+            // The code is used up by an accepted comment.
+            session.Remove(Setting.AUTHCODEKEY);
             Insert(item);
             return new Result(0, "发表评论成功！");
         }

@@ -153,6 +153,8 @@ namespace alrevan.BLL
                     item.IsAudit = true;
                 }
             }
+            // The code is used up by an accepted comment.
+            session.Remove("Authcode");
             Insert(item);
             var cookie = new HttpCookie("alrevan.UserName", item.Name.UrlEncode());
             cookie.Expires = DateTime.Now.AddYears(5);

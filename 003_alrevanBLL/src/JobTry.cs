@@ -180,6 +180,8 @@ namespace alrevan.BLL
                 item.FileUrl = new Uri(request.Url, path).ToString();
             }
 
+            // The code is used up by an accepted application.
+            session.Remove(Setting.AUTHCODEKEY);
             Insert(item);
             return new Result(0, "投递简历成功！");
         }

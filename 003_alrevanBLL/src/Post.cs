@@ -83,12 +83,12 @@ namespace alrevan.BLL
         /// </summary>
         public int Delete(int postID)
         {
-            // The category is found through the post row, so this must run before the post is
-            // deleted; the post's comments are removed too, but the site CommentCount is not
-            // lowered here.
+            // The category and the comments are found through the post row, so this must run
+            // before the post is deleted; the post's comments are removed too.
             using (IDb db = DbBase.GetDb())
-                db.ExecuteNonQuery("UPDATE alrevan_Setting SET PostCount = PostCount - 1;" +
-                    "UPDATE alrevan_Category SET PostCount = PostCount - 1 WHERE CategoryID IN (SELECT CategoryID FROM alrevan_Post WHERE PostID = @PostID);" +
+                db.ExecuteNonQuery("UPDATE alrevan_Setting SET PostCount = PostCount - (SELECT COUNT(0) FROM alrevan_Post WHERE PostID = @PostID)" +
+                    ",CommentCount = CommentCount - (SELECT COUNT(0) FROM alrevan_Comment WHERE PostID = @PostID);" +
+                    "UPDATE alrevan_Category SET PostCount = PostCount - 1,CommentCount = CommentCount - (SELECT COUNT(0) FROM alrevan_Comment WHERE PostID = @PostID) WHERE CategoryID IN (SELECT CategoryID FROM alrevan_Post WHERE PostID = @PostID);" +
                     "DELETE FROM alrevan_Comment WHERE PostID = @PostID",
                     db.CreateParameter("PostID", postID)
                 );
@@ -122,8 +122,8 @@ namespace alrevan.BLL
         public bool GetCommentEnabled(int postID)
         {
             using (IDb db = DbBase.GetDb())
-                return (bool)db.ExecuteScalar("SELECT CommentEnabled FROM alrevan_Post WHERE PostID = @PostID",
-                    db.CreateParameter("PostID", postID));
+                return Convert.ToBoolean(db.ExecuteScalar("SELECT CommentEnabled FROM alrevan_Post WHERE PostID = @PostID",
+                    db.CreateParameter("PostID", postID)));
         }
 
         /// <summary>

@@ -75,11 +75,11 @@ namespace alrevan.BLL
         /// <returns></returns>
         public int Delete(int productID)
         {
-            // The counter is lowered before the row is deleted and whatever the delete returns, so
-            // a missing productID still subtracts one.
+            // The counter is lowered before the row is deleted, by the number of rows the delete
+            // will remove, so a missing productID subtracts nothing.
             using (var db = new SqlDb())
             {
-                db.ExecuteNonQuery("UPDATE alrevan_Setting SET ProductCount = ProductCount - 1");
+                db.ExecuteNonQuery("UPDATE alrevan_Setting SET ProductCount = ProductCount - (SELECT COUNT(0) FROM alrevan_Product WHERE ProductID = @ProductID)", new SqlParameter("@ProductID", productID));
             }
             return DAL.Product.Delete(productID);
         }
@@ -210,9 +210,8 @@ namespace alrevan.BLL
         {
             using (var db = new SqlDb())
             {
-                // The cast fails if the product does not exist, since ExecuteScalar then returns
-                // null.
-                return (int)db.ExecuteScalar("SELECT ViewCount FROM alrevan_Product WHERE ProductID = @ProductID", new SqlParameter("@ProductID", productID));
+                // A product that does not exist counts 0, since ExecuteScalar then returns null.
+                return Convert.ToInt32(db.ExecuteScalar("SELECT ViewCount FROM alrevan_Product WHERE ProductID = @ProductID", new SqlParameter("@ProductID", productID)));
             }
         }
     }

@@ -76,10 +76,11 @@ namespace alrevan.BLL
         /// </summary>
         public int Update(DT.Setting item)
         {
-            // The cache is cleared before the write; a read between the two steps can re-cache the
-            // old row.
+            // The cache is cleared after the write, so a read in between cannot re-cache the old
+            // row.
+            int result = DAL.Setting.Update(item);
             RemoveCache();
-            return DAL.Setting.Update(item);
+            return result;
         }
 
         /// <summary>
@@ -87,7 +88,9 @@ namespace alrevan.BLL
         /// </summary>
         public int Delete()
         {
-            return DAL.Setting.Delete();
+            int result = DAL.Setting.Delete();
+            RemoveCache();
+            return result;
         }
 
         /// <summary>
@@ -124,16 +127,17 @@ namespace alrevan.BLL
         {
             using (IDb db = DbBase.GetDb())
             {
-                // Clearing the cache before the recount lets a concurrent Get re-cache the old
-                // counts.
-                RemoveCache();
-                return db.ExecuteNonQuery(
+                // The cache is cleared after the recount, so a concurrent Get cannot re-cache the
+                // old counts.
+                int result = db.ExecuteNonQuery(
                     "UPDATE alrevan_Setting SET PostCount = (SELECT COUNT(0) FROM alrevan_Post)" +
                         ",CommentCount = (SELECT COUNT(0) FROM alrevan_Comment)" +
                         ",UserCount = (SELECT COUNT(0) FROM alrevan_User)" +
                         ",JobCount = (SELECT COUNT(0) FROM alrevan_Job)" +
                         ",JobTryCount = (SELECT COUNT(0) FROM alrevan_JobTry)"
                 );
+                RemoveCache();
+                return result;
             }
         }
 

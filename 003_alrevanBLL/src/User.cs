@@ -67,10 +67,11 @@ namespace alrevan.BLL
         {
             // 更新会员总人数
             using ( IDb db = DbBase.GetDb() )
-                db.ExecuteNonQuery("UPDATE alrevan_Setting SET UserCount = UserCount - 1");
+                db.ExecuteNonQuery("UPDATE alrevan_Setting SET UserCount = UserCount - (SELECT COUNT(0) FROM alrevan_User WHERE UserID = @UserID)",
+                    db.CreateParameter("UserID", userID));
 
-            // UserCount is decremented before the delete and whatever it returns, so deleting an
-            // id that does not exist still lowers the count.
+            // UserCount is lowered before the delete, by the rows it will remove, so deleting an
+            // id that does not exist leaves the count alone.
             return DAL.User.Delete(userID);
         }
 
