@@ -98,21 +98,21 @@ namespace alrevan.Common
                         s.Height = size.Height;
                     }
                     // An image smaller than the box on a side is not enlarged; the output shrinks
-                    // to the image on that side.
+                    // to the image on that side and the image is drawn at its own size.
                     if (img.Width < size.Width)
                     {
-                        size.Width = img.Width; s.Width = img.Width;
+                        size.Width = img.Width; s = img.Size;
                     }
                     if (img.Height < size.Height)
                     {
-                        size.Height = img.Height; s.Height = img.Height;
+                        size.Height = img.Height; s = img.Size;
                     }
                     thumb = new Bitmap(size.Width, size.Height);
                     break;
                 default:
                     // Auto keeps the fitted size, so the result is no larger than the image scaled
-                    // to fit.
-                    thumb = new Bitmap((int)s.Width, (int)s.Height);
+                    // to fit, and at least one pixel on each side.
+                    thumb = new Bitmap(Math.Max(1, (int)s.Width), Math.Max(1, (int)s.Height));
                     break;
             }
 

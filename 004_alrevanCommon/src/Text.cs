@@ -17,7 +17,7 @@ namespace alrevan.Common
         /// <summary>
         /// Requires at least one dot after the @, so an address whose domain has no dot fails.
         /// </summary>
-        public const string VALIDATION_EMAIL = @"^[a-zA-Z0-9_]+([-+.'a-zA-Z0-9_]+)*@[a-zA-Z0-9_]+([-.a-zA-Z0-9_]+)*\.[a-zA-Z0-9_]+([-.a-zA-Z0-9_]+)*$";
+        public const string VALIDATION_EMAIL = @"^[a-zA-Z0-9_][-+.'a-zA-Z0-9_]*@[a-zA-Z0-9_][-.a-zA-Z0-9_]*\.[a-zA-Z0-9_][-.a-zA-Z0-9_]*$";
 
         /// <summary>
         /// 将字符串重复若干次
