@@ -33,6 +33,14 @@ namespace alrevan.Tests
         }
 
         [Fact]
+        public void EmptyStringsDatesAndGuidsAreQuoted()
+        {
+            Assert.Equal("Name = '' AND PostDate > '2026-01-02 03:04:05'",
+                new SQLiteQuery().Equal("Name", "").And().Gt("PostDate", new DateTime(2026, 1, 2, 3, 4, 5)).ToString());
+            Assert.Equal("Name != N'' AND Key = N'00000000-0000-0000-0000-000000000000'", new SqlQuery().NotEqual("Name", "").And().Equal("Key", Guid.Empty).ToString());
+        }
+
+        [Fact]
         public void LikeFollowsTheProvider()
         {
             Assert.Equal("Title LIKE N'%' + N'x' + N'%' AND Title NOT LIKE N'%' + N'y' + N'%'",

@@ -26,7 +26,8 @@ namespace alrevan.DBUtility
                 case TypeCode.Boolean: return (bool)value ? 1 : 0;
                 case TypeCode.Char:
                 case TypeCode.String: return EncodeString(value.ToString());
-                default: return value;
+                case TypeCode.DateTime: return EncodeString(((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
+                default: return value is Guid ? EncodeString(value.ToString()) : value;
             }
         }
 
@@ -87,7 +88,8 @@ namespace alrevan.DBUtility
                 return GetValue(obj).ToString();
             }
             );
-            query.Append(name).Append(" IN (").Append(string.Join(",", _values)).Append(")");
+            // An empty list becomes IN (NULL), which matches no row.
+            query.Append(name).Append(" IN (").Append(_values.Length == 0 ? "NULL" : string.Join(",", _values)).Append(")");
             return this;
         }
 

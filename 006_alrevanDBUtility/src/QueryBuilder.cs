@@ -37,7 +37,8 @@ namespace alrevan.DBUtility
                 case TypeCode.Boolean: return (bool)value ? 1 : 0;
                 case TypeCode.Char:
                 case TypeCode.String: return EncodeString(value.ToString());
-                default: return value;
+                case TypeCode.DateTime: return EncodeString(((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture));
+                default: return value is Guid ? EncodeString(value.ToString()) : value;
             }
         }
         /// <summary>
@@ -126,7 +127,8 @@ namespace alrevan.DBUtility
             string[] arr = Array.ConvertAll<T, string>(values, delegate(T obj) {
                 return GetValue(obj).ToString();
             });
-            query.Append(name).Append(" IN (").Append(string.Join(",", arr)).Append(")");
+            // An empty list becomes IN (NULL), which matches no row.
+            query.Append(name).Append(" IN (").Append(arr.Length == 0 ? "NULL" : string.Join(",", arr)).Append(")");
             return this;
         }
         /// <summary>

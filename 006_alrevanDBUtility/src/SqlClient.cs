@@ -8,7 +8,7 @@ namespace alrevan.DBUtility
     {
         public override string EncodeString(string s)
         {
-            if (string.IsNullOrEmpty(s)) return s;
+            if (s == null) return s;
 
             return "N'" + s.Replace("'", "''") + "'";
         }
