@@ -111,6 +111,7 @@ namespace alrevan.Tests
             Assert.Contains("<a href=\"/Category/" + id + "/Page/2\">2</a>", first);
             Assert.Contains(">item1</a>", Get("/Category/" + id + "/Page/2"));
             Assert.Contains("<a href=\"/paged/Page/2\">2</a>", Get("/paged"));
+            Get("/Category/" + (id + 100), HttpStatusCode.NotFound);
         }
 
         [Fact]

@@ -22,9 +22,9 @@ namespace alrevan.Theme
                 var path = ThemePath + Text.IifNullOrWhiteSpace(this.Model.Theme, "Post.cshtml");
                 if (!File.Exists(path)) path = System.IO.Path.ChangeExtension(path, "vbhtml");
 
-                // A PostTheme set on the post's category overrides the post's own theme and skips
+                // Without a theme of its own, a post takes its category's PostTheme, which skips
                 // the vbhtml fallback.
-                if (this.Model.CategoryID.HasValue)
+                if (Text.IsNullOrWhiteSpace(this.Model.Theme) && this.Model.CategoryID.HasValue)
                 {
                     var categoryBLL = new BLL.Category();
                     var item = categoryBLL.GetByCategoryID(this.Model.CategoryID.Value);

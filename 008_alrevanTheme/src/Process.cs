@@ -113,22 +113,23 @@ namespace alrevan.Theme
                 {
                     case 1:
                         alrevan.Model.Category c = category.GetByCategoryID(item.KeyID);
-                        this.Category(context, c);
+                        if (c != null)
+                            this.Category(context, c);
                         // Returns true even when no template was mapped, so later steps in Init do
                         // not run for this URL.
                         return true;
 
                     case 2:
                         alrevan.Model.Post i = post.GetByPostID(item.KeyID);
-                        // A disabled post gets no handler, but true is still returned; the request
-                        // then falls through to the default handler for a missing file.
-                        if (i.Enabled)
+                        // A missing or disabled post gets no handler, but true is still returned; the
+                        // request then falls through to the default handler for a missing file.
+                        if (i != null && i.Enabled)
                             this.Post(context, i);
                         return true;
 
                     case 3:
                         alrevan.Model.Job h = bll.GetByJobID(item.KeyID);
-                        if (h.Enabled)
+                        if (h != null && h.Enabled)
                             this.Job(context, h);
                         return true;
                 }
@@ -169,9 +170,10 @@ namespace alrevan.Theme
             Match match = Regex.Match(url, @"^/Category/(\d+)/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                // int.Parse throws OverflowException for digit runs too large for an int.
-                alrevan.Model.Category c = category.GetByCategoryID(int.Parse(match.Result("$1")));//取得栏目
-                this.Category(context, c);
+                // Digit runs too large for an int read as 0, which no category has.
+                alrevan.Model.Category c = category.GetByCategoryID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得栏目
+                if (c != null)
+                    this.Category(context, c);
                 return true;
             }
             #endregion
@@ -181,8 +183,8 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/(\d+)/?$", RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Post i = post.GetByPostID(int.Parse(match.Result("$1")));//取得文章
-                if (i.Enabled)
+                alrevan.Model.Post i = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
+                if (i != null && i.Enabled)
                     this.Post(context, i);
                 return true;
             }
@@ -190,9 +192,9 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/(\d+)/Comment/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Post i = post.GetByPostID(int.Parse(match.Result("$1")));//取得文章
-                // Comments are shown only when the post is enabled and has comments switched on.
-                if (i.Enabled && i.CommentEnabled)
+                alrevan.Model.Post i = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
+                // Comments are shown only when the post exists, is enabled and has comments switched on.
+                if (i != null && i.Enabled && i.CommentEnabled)
                     this.Comment(context, i);
                 return true;
             }
@@ -210,8 +212,8 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/Job/(\d+)/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Job a = bll.GetByJobID(int.Parse(match.Result("$1")));//获取招聘信息
-                if (a.Enabled)
+                alrevan.Model.Job a = bll.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
+                if (a != null && a.Enabled)
                     this.Job(context, a);
                 return true;
             }
@@ -219,8 +221,8 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/Job/(\d+)/Try/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Job a = bll.GetByJobID(int.Parse(match.Result("$1")));//获取招聘信息
-                if (a.Enabled)
+                alrevan.Model.Job a = bll.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
+                if (a != null && a.Enabled)
                     this.JobTry(context, a);
                 return true;
             }
