@@ -109,7 +109,7 @@ namespace alrevan.DAL
                 // selects it, so the key comes back as a one-row result set.
                 using (IDataReader reader = db.ExecuteReader(SQL_INSERT,
             		new SqlParameter("@Type", item.Type),
-            		new SqlParameter("@Name", item.Name),
+            		new SqlParameter("@Name", (object)item.Name ?? DBNull.Value),
             		new SqlParameter("@DisplayOrder", item.DisplayOrder)))
             	{
                 	// If no row comes back, DictID on the item keeps whatever value it had before
@@ -162,7 +162,7 @@ namespace alrevan.DAL
                 return db.ExecuteNonQuery("UPDATE alrevan_ProductDict SET Type = @Type,Name = @Name,DisplayOrder = @DisplayOrder WHERE DictID = @DictID",
             		new SqlParameter("@DictID", item.DictID),
             		new SqlParameter("@Type", item.Type),
-            		new SqlParameter("@Name", item.Name),
+            		new SqlParameter("@Name", (object)item.Name ?? DBNull.Value),
             		new SqlParameter("@DisplayOrder", item.DisplayOrder));
             }
         }

@@ -309,9 +309,9 @@ namespace alrevan.WebControls {
             get {
                 object ps = ViewState["PageSize"];
                 if(ps != null) return (int)ps;
-                // This returns 10 when unset, while the DefaultValue attribute and ToolboxData say
-                // 25. The designer treats a value of 25 as the default.
-                return 10;
+                // 25 when unset, as the DefaultValue attribute and ToolboxData say, since the
+                // designer leaves that value out of the markup.
+                return 25;
             }
             set {
                 if(value < 1) throw new ArgumentOutOfRangeException("PageSize");

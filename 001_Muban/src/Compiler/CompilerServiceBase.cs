@@ -59,7 +59,7 @@ namespace Muban.Compiler
         };
 
       cp.ReferencedAssemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies()
-        .Where(i => !i.IsDynamic).Select(i => i.Location).ToArray());
+        .Where(i => !i.IsDynamic && !string.IsNullOrEmpty(i.Location)).Select(i => i.Location).ToArray());
 
       var cr = this.Provider.CompileAssemblyFromDom(cp, ccu);
       
