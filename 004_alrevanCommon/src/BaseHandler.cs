@@ -96,6 +96,17 @@ namespace alrevan.Common
         }
 
         /// <summary>
+        /// 跳转到请求的 Url 参数；它不是本站的路径（以 / 开头，而非 // 或 /\）时跳回来源页，没有来源页时跳到首页
+        /// </summary>
+        public virtual void RedirectBack()
+        {
+            string url = Request["Url"];
+            if (url == null || !url.StartsWith("/") || url.StartsWith("//") || url.StartsWith("/\\"))
+                url = Request.UrlReferrer == null ? "/" : Request.UrlReferrer.ToString();
+            Response.Redirect(url);
+        }
+
+        /// <summary>
         /// 获取对客户端输出流
         /// </summary>
         public virtual XmlTextWriter OutputXml

@@ -35,11 +35,8 @@ namespace alrevan.API
                 WriteJSON(result);
                 return;
             }
-            //普通跳转（只跳转到本站的路径）
-            string url = request["Url"];
-            if (url == null || !url.StartsWith("/") || url.StartsWith("//") || url.StartsWith("/\\"))
-                url = request.UrlReferrer == null ? "/" : request.UrlReferrer.ToString();
-            response.Redirect(url);
+            //普通跳转
+            RedirectBack();
         }
     }
 }
