@@ -80,8 +80,7 @@ namespace Muban.Compiler
         }
       }
 
-      var dt = cr.CompiledAssembly.GetType(NAMESPACE + "." + context.ClassName);
-      return dt;
+      return cr.CompiledAssembly.GetType(NAMESPACE + "." + context.ClassName);
     }
 
     void IDisposable.Dispose()
