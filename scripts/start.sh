@@ -2,16 +2,16 @@
 # Starts the site: builds it, creates the SQLite database from the shipped schema when absent, then runs
 # fastcgi-mono-server4 behind nginx, both on 127.0.0.1, in the foreground; Ctrl+C (or SIGTERM) stops both.
 #   PORT      HTTP port (default 8080); the FastCGI backend listens on PORT+1000 (FCGI_PORT)
-#   WEB_ROOT  the web root to serve (default 002_alrevan/src)
+#   WEB_ROOT  the web root to serve (default alrevan)
 #   NO_BUILD  set to skip the build
 set -euo pipefail
 here="$(cd "$(dirname "$0")/.." && pwd)"
 PORT="${PORT:-8080}"
 FCGI_PORT="${FCGI_PORT:-$((PORT + 1000))}"
-WEB_ROOT="$(cd "${WEB_ROOT:-$here/002_alrevan/src}" && pwd)"
+WEB_ROOT="$(cd "${WEB_ROOT:-$here/alrevan}" && pwd)"
 RUN="${RUN_DIR:-$here/.run/$PORT}"
 
-[ -n "${NO_BUILD:-}" ] || dotnet build "$here/002_alrevan/alrevan.csproj" -nologo -v q
+[ -n "${NO_BUILD:-}" ] || dotnet build "$here/alrevan/alrevan.csproj" -nologo -v q
 if [ ! -f "$WEB_ROOT/App_Data/alrevan.db" ]; then
   sqlite3 "$WEB_ROOT/App_Data/alrevan.db" < "$WEB_ROOT/App_Data/alrevan.sql"
 fi

@@ -57,7 +57,7 @@ namespace alrevan.Tests
         /// <param name="prepare">Changes the copied web root before the site starts.</param>
         protected SiteFixture(string settings, Action<string> prepare = null)
         {
-            Copy(Path.Combine(Repo, "002_alrevan", "src"), Root);
+            Copy(Path.Combine(Repo, "alrevan"), Root);
             if (prepare != null) prepare(Root);
             File.Delete(Path.Combine(Root, "App_Data", "alrevan.db"));
             Execute(File.ReadAllText(Path.Combine(Root, "App_Data", "alrevan.sql")) + settings);
