@@ -49,20 +49,19 @@ namespace alrevan.API
 
         public override void Process()
         {
-            var request = this.Request;
             var response = this.Response;
             response.Clear();
             response.Cache.SetCacheability(HttpCacheability.NoCache);
             response.Cache.SetNoStore();
             
             //生成四位随机数
-            var str = "";
+            var code = "";
             for(int i = 0; i<CHARCOUNT; i++)
             {
-                  str += SecureDigit().ToString();
+                  code += SecureDigit().ToString();
             }
             // Set before the image is drawn, so each request replaces the previous code.
-            Session["Authcode"] = str;
+            Session["Authcode"] = code;
             
             response.Buffer = true;
             response.ContentType = "image/jpeg";
@@ -78,7 +77,7 @@ namespace alrevan.API
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                 g.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
                 g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                var textSize = g.MeasureString(str, font);
+                var textSize = g.MeasureString(code, font);
                 int x = 20;
                 float y = 13.0f;
                 // Drawing at minus half width and height centres each digit on the rotation point.
@@ -87,12 +86,12 @@ namespace alrevan.API
                 {
                     // With x = 20 the centres fall at 10, 30, 50 and 70, filling the 80 pixel
                     // width.
-                    float offsetX2 = x / 2 + x * i;
+                    float offsetX = x / 2 + x * i;
                     //随机旋转矩阵  
-                    g.TranslateTransform(offsetX2, y);
+                    g.TranslateTransform(offsetX, y);
                     // Next's upper bound is exclusive, so angles run from -20 to 19 degrees.
                     g.RotateTransform(RAND.Next(-20,20));
-                    g.DrawString(str[i].ToString(), font, Brushes.Black, ox, oy);
+                    g.DrawString(code[i].ToString(), font, Brushes.Black, ox, oy);
                     // Resetting keeps one digit's rotation from adding to the next.
                     g.ResetTransform();
                 }

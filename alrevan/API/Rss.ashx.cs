@@ -34,10 +34,10 @@ namespace alrevan.API
             xml.WriteStartElement("description");
             xml.WriteCData(model.MetaDescr);
             xml.WriteEndElement();
-            alrevan.BLL.Post dal = new alrevan.BLL.Post();
+            alrevan.BLL.Post bllPost = new alrevan.BLL.Post();
             IQuery query = DbBase.GetQuery().Equal("Enabled", true).And().NotEqual("IsHide", true).And().NotEqual("IsHide", true).And().NotIn("CategoryID", new QueryText("SELECT CategoryID FROM alrevan_Category WHERE RssEnabled = 0"));
             {
-                foreach (alrevan.Model.Post i in dal.GetList(Math.Max(model.RssRowCount, 1), 1, query, "ORDER BY PostID DESC").ToList<alrevan.Model.Post>(alrevan.DAL.Post.FillItem))
+                foreach (alrevan.Model.Post i in bllPost.GetList(Math.Max(model.RssRowCount, 1), 1, query, "ORDER BY PostID DESC").ToList<alrevan.Model.Post>(alrevan.DAL.Post.FillItem))
                 {
                     xml.WriteStartElement("item");
                     xml.WriteElementString("title", i.Title);

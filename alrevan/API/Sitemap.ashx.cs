@@ -61,15 +61,15 @@ namespace alrevan.API
             xml.WriteStartElement("urlset");
             xml.WriteAttributeString("xmlns", "http://www.sitemaps.org/schemas/sitemap/0.9");
             writeUrl(Text.IifNullOrWhiteSpace(model.SiteUrl, new Uri(request.Url, "/").ToString()), null, ChangeFreq.always, null);
-            alrevan.BLL.Category dalCategory = new alrevan.BLL.Category();
-            foreach (alrevan.Model.Category i in dalCategory.GetList(0))
+            alrevan.BLL.Category bllCategory = new alrevan.BLL.Category();
+            foreach (alrevan.Model.Category i in bllCategory.GetList(0))
             {
                 writeUrl(i.Url, null, ChangeFreq.always, null);
             }
-            alrevan.BLL.Post dalPost = new alrevan.BLL.Post();
+            alrevan.BLL.Post bllPost = new alrevan.BLL.Post();
             {
                 IQuery query = DbBase.GetQuery().Equal("Enabled", true).And().NotEqual("IsHide", true).And().NotIn("CategoryID", new QueryText("SELECT CategoryID FROM alrevan_Category WHERE MapEnabled = 0"));
-                foreach (alrevan.Model.Post i in dalPost.GetList(Math.Max(model.MapRowCount, 1), 1, query, "ORDER BY PostID DESC").ToList<alrevan.Model.Post>(alrevan.DAL.Post.FillItem))
+                foreach (alrevan.Model.Post i in bllPost.GetList(Math.Max(model.MapRowCount, 1), 1, query, "ORDER BY PostID DESC").ToList<alrevan.Model.Post>(alrevan.DAL.Post.FillItem))
                 {
                     writeUrl(i.Url, i.LastDate, ChangeFreq.daily, null);
                 }

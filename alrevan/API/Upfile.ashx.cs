@@ -72,12 +72,9 @@ namespace alrevan.API
             {
                 throw new System.Security.SecurityException();
             }
-            var Request = HttpContext.Current.Request;
-            var Response = HttpContext.Current.Response;
             Response.Clear();
-            HttpCachePolicy Cache = Response.Cache;
-            Cache.SetCacheability(HttpCacheability.NoCache);
-            Cache.SetNoStore();
+            Response.Cache.SetCacheability(HttpCacheability.NoCache);
+            Response.Cache.SetNoStore();
             Response.ContentType = "text/plain";
 
             switch (Request["Action"])
@@ -118,10 +115,6 @@ namespace alrevan.API
         /// </summary>
         private void List()
         {
-            HttpRequest Request = HttpContext.Current.Request;
-            HttpResponse Response = HttpContext.Current.Response;
-            HttpServerUtility Server = HttpContext.Current.Server;
-
             string path = PathSafeEncode(Request["Path"]);
             XmlTextWriter xml = OutputXml;
             xml.WriteStartDocument();
@@ -163,7 +156,6 @@ namespace alrevan.API
         /// </summary>
         private void CreateDir()
         {
-            HttpResponse Response = HttpContext.Current.Response;
             string path = PathSafeEncode(Request["Path"]);
 
             DirectoryInfo dir = new DirectoryInfo(Server.MapPath(Setting.UPFILEPATH + "/" + path));
@@ -192,8 +184,6 @@ namespace alrevan.API
         /// </summary>
         private void DelFile()
         {
-            var Request = HttpContext.Current.Request;
-            var Server = HttpContext.Current.Server;
             string path = new Uri(Request["Url"]).LocalPath;
 
             PathCheck(path);

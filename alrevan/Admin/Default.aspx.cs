@@ -62,7 +62,7 @@ namespace alrevan.Admin
             lblOS.Text = Environment.OSVersion.ToString();
             lblNet.Text = Environment.Version.ToString();
             lblServer.Text = Text.IifNullOrEmpty(Text.HtmlEncode(Request.ServerVariables["SERVER_SOFTWARE"]), "-");
-            lblServerIP.Text = Text.HtmlEncode(Request.ServerVariables["LOCAl_ADDR"]);
+            lblServerIP.Text = Text.HtmlEncode(Request.ServerVariables["LOCAL_ADDR"]);
 
             // The database handle is disposed as soon as its name, size and version have been
             // read.

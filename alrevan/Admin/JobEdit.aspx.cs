@@ -40,10 +40,10 @@ namespace alrevan.Admin
             //获取主题
             var setting = new BLL.Setting();
             var config = setting.Get();
-            DirectoryInfo them = new DirectoryInfo(MapPath("~/Theme/" + Text.IifNullOrWhiteSpace(config.Theme, "Default")));
-            if (them.Exists)
+            DirectoryInfo themeDir = new DirectoryInfo(MapPath("~/Theme/" + Text.IifNullOrWhiteSpace(config.Theme, "Default")));
+            if (themeDir.Exists)
             {
-                FileInfo[] files = them.GetFiles();
+                FileInfo[] files = themeDir.GetFiles();
                 foreach (var item in files.Where(i => i.Name.StartsWith("Job", StringComparison.OrdinalIgnoreCase) && Regex.IsMatch(i.Extension, @"\.(cshtml|vbhtml)$", RegexOptions.IgnoreCase | RegexOptions.Compiled)))
                 {
                     dropTheme.Items.Add(item.Name);

@@ -92,8 +92,7 @@ namespace alrevan.Admin
                 var date = Utils.Eval<DateTime?>(this, "Bday");
                 // A missing birthday shows "-".
                 if (date == null) return "-";
-                var curr = DateTime.Now;
-                return (curr.Year - date.Value.Year).ToString();
+                return (DateTime.Now.Year - date.Value.Year).ToString();
             }
         }
 

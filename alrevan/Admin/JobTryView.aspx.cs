@@ -32,12 +32,12 @@ namespace alrevan.Admin
         /// </summary>
         private void PageBind()
         {
-            alrevan.BLL.Job bll = new alrevan.BLL.Job();
-            alrevan.BLL.JobTry bll2 = new alrevan.BLL.JobTry();
-            alrevan.Model.JobTry model = bll2.GetByTryID(int.Parse(Request["TryID"]));
+            alrevan.BLL.Job bllJob = new alrevan.BLL.Job();
+            alrevan.BLL.JobTry bllJobTry = new alrevan.BLL.JobTry();
+            alrevan.Model.JobTry model = bllJobTry.GetByTryID(int.Parse(Request["TryID"]));
             lblRealName.Text = Text.HtmlEncode(model.RealName);
-            lblSex.Text = Text.IifNullOrWhiteSpace(bll.GetSex(model.Sex), "-");
-            lblWedding.Text = Text.IifNullOrWhiteSpace(bll2.GetWedding(model.Wedding), "-");
+            lblSex.Text = Text.IifNullOrWhiteSpace(bllJob.GetSex(model.Sex), "-");
+            lblWedding.Text = Text.IifNullOrWhiteSpace(bllJobTry.GetWedding(model.Wedding), "-");
             lblBday.Text = !model.Bday.HasValue ? "-" : model.Bday.Value.ToString("D") + " (" + (DateTime.Now.Year - model.Bday.Value.Year) + "岁)";
             lblSchool.Text = Text.IifNullOrWhiteSpace(Text.HtmlEncode(model.School), "-");
             lblContact.Text = Text.IifNullOrWhiteSpace(Text.HtmlEncode(model.Contact), "-");

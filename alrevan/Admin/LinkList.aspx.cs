@@ -99,10 +99,10 @@ namespace alrevan.Admin
         {
             get
             {
-                var v = Utils.Eval<string>(this, "Logo");
+                var logo = Utils.Eval<string>(this, "Logo");
                 // An empty or blank logo is shown as "(无)"; otherwise the value is
                 // attribute-encoded before it goes into the img tag.
-                return v.IsNullOrWhiteSpace() ? "(无)" : "<img src=\"" + v.AttributeEncode() + "\" align=\"absmiddle\" alt=\"\" />";
+                return logo.IsNullOrWhiteSpace() ? "(无)" : "<img src=\"" + logo.AttributeEncode() + "\" align=\"absmiddle\" alt=\"\" />";
             }
         }
 

@@ -56,16 +56,16 @@ namespace alrevan.Admin
         /// <param name="fileName"></param>
         private void EditFile(string fileName)
         {
-            var path = "/" + "Theme/" + Request["Path"] + "/" + fileName;
-            var phy = MapThemePath(Request["Path"] + "/" + fileName);
+            var path = "/Theme/" + Request["Path"] + "/" + fileName;
+            var physicalPath = MapThemePath(Request["Path"] + "/" + fileName);
 
-            using (StreamReader sr = new StreamReader(phy, Encoding.Default, true))
+            using (StreamReader sr = new StreamReader(physicalPath, Encoding.Default, true))
             {
                 txtContent.Text = sr.ReadToEnd();
             }
 
             lblPath.Text = Text.HtmlEncode(path);
-            ViewState["Path"] = phy;
+            ViewState["Path"] = physicalPath;
             btnSave.Enabled = true;
         }
 
