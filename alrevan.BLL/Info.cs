@@ -128,8 +128,8 @@ namespace alrevan.BLL
         /// <returns></returns>
         public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, HttpServerUtility server, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
-            var dal = new Setting();
-            var setting = dal.Get();
+            var bllSetting = new Setting();
+            var setting = bllSetting.Get();
             var authcode = session["Authcode"];
             // Fails when captcha is enabled and the session has no code, as when the session
             // expired; the comparison is case-sensitive.
@@ -182,14 +182,14 @@ namespace alrevan.BLL
                 {
                     return new Result(-4, "图片格式不允许上传！");
                 }
-                var dirPath = Setting.UPFILEPATH + "/Info/";
-                Directory.CreateDirectory(server.MapPath(dirPath));
+                var path = Setting.UPFILEPATH + "/Info/";
+                Directory.CreateDirectory(server.MapPath(path));
                 // The saved name is the current tick count in hex plus the original extension, so
                 // the uploaded name is never used on disk.
-                dirPath = dirPath + DateTime.Now.Ticks.ToString("X") + Path.GetExtension(fileName);
-                pic.SaveAs(server.MapPath(dirPath));
+                path = path + DateTime.Now.Ticks.ToString("X") + Path.GetExtension(fileName);
+                pic.SaveAs(server.MapPath(path));
                 // The stored Pic is an absolute URL built from the current request's host.
-                item.Pic = new Uri(request.Url, dirPath).ToString();
+                item.Pic = new Uri(request.Url, path).ToString();
                 item.IsPic = true;
             }
             Insert(item);
@@ -291,9 +291,9 @@ namespace alrevan.BLL
         /// <returns></returns>
         public int IncViewCount(int infoID, HttpRequest request, HttpResponse response)
         {
-            var dal = new Setting();
-            var viewType = dal.Get().TotalType;
-            var cookieName = "alrevan.Info" + "." + infoID;
+            var bllSetting = new Setting();
+            var viewType = bllSetting.Get().TotalType;
+            var cookieName = "alrevan.Info." + infoID;
             var key = "View";
             var cookie = request.Cookies[cookieName];
             if (cookie == null)

@@ -95,8 +95,8 @@ namespace alrevan.BLL
         /// <returns></returns>
         public Result Post(HttpRequest request, HttpResponse response, HttpSessionState session, System.Security.Principal.IPrincipal principal, bool isWap = false)
         {
-            var dal = new Setting();
-            var setting = dal.Get();
+            var bllSetting = new Setting();
+            var setting = bllSetting.Get();
             var authcode = session["Authcode"];
             if (setting.AuthcodeEnabled && (authcode == null || !string.Equals(request["Authcode"], authcode.ToString())))
             {
@@ -119,8 +119,8 @@ namespace alrevan.BLL
             {
                 return new Result(-3, "评论内容不能为空！");
             }
-            var infoDal = new Info();
-            if (infoDal.GetIsClose(item.InfoID))
+            var bllInfo = new Info();
+            if (bllInfo.GetIsClose(item.InfoID))
             {
                 return new Result(-4, "信息已关闭！");
             }
@@ -135,7 +135,7 @@ namespace alrevan.BLL
                     break;
                 case 2:
                     {
-                        item.IsAudit = !dal.HasDirty(item.Content);
+                        item.IsAudit = !bllSetting.HasDirty(item.Content);
                     }
                     break;
                 default:

@@ -225,17 +225,17 @@ namespace alrevan.BLL
             Model.Setting item = bllSetting.Get();
 
             // 系统未开启"24小时内查看数只增加一次" 或者 当前访客未曾访问过，则增加查看数
-            const string cookieName = "alrevan.Job.";
+            const string cookiePrefix = "alrevan.Job.";
             // The cookie is named per job, such as "alrevan.Job.42", so viewing one job does not
             // suppress counting for another.
             const string key = "View";
-            string cookiePath = cookieName + jobID;
-            HttpCookie cookie = request.Cookies[cookiePath];
+            string cookieName = cookiePrefix + jobID;
+            HttpCookie cookie = request.Cookies[cookieName];
             if (cookie == null)
             {
                 // A new cookie expires at 23:59:59 of the current day, so the once-only rule
                 // resets at midnight, not 24 hours after the first view.
-                cookie = new HttpCookie(cookiePath) { Expires = DateTime.Parse(DateTime.Now.ToString("yyy-MM-dd 23:59:59")) };
+                cookie = new HttpCookie(cookieName) { Expires = DateTime.Parse(DateTime.Now.ToString("yyy-MM-dd 23:59:59")) };
             }
 
             // A return of 0 means the view was not counted because of the daily cookie, not a

@@ -176,11 +176,11 @@ namespace alrevan.BLL
         /// <returns></returns>
         public int IncViewCount(int productID, HttpRequest request, HttpResponse response)
         {
-            var dal = new Setting();
-            var viewType = dal.Get().TotalType;
+            var bllSetting = new Setting();
+            var viewType = bllSetting.Get().TotalType;
             // One cookie per product, so a visit to another product does not block this one's
             // count.
-            var cookieName = "alrevan.Product" + "." + productID;
+            var cookieName = "alrevan.Product." + productID;
             var key = "View";
             var cookie = request.Cookies[cookieName];
             if (cookie == null)
