@@ -48,27 +48,27 @@ namespace alrevan.Common
                 throw new ArgumentNullException("methodName");
             }
 
-            string n = "";
-            JavaScriptSerializer j = new JavaScriptSerializer();
+            string argumentList = "";
+            JavaScriptSerializer serializer = new JavaScriptSerializer();
             // A null args array, as passed by the overloads without arguments, yields an empty
             // argument list such as f();.
             if (args != null)
             {
-                foreach (object o in args)
+                foreach (object arg in args)
                 {
                     // Commas go only between serialized arguments, never before the first.
-                    if (n != "") n += ",";
-                    n += j.Serialize(o);
+                    if (argumentList != "") argumentList += ",";
+                    argumentList += serializer.Serialize(arg);
                 }
             }
 
             if (isTry)
             {
-                return "try { " + methodName + "(" + n + "); } catch(e) { }\r\n";
+                return "try { " + methodName + "(" + argumentList + "); } catch(e) { }\r\n";
             }
             else
             {
-                return methodName + "(" + n + ");\r\n";
+                return methodName + "(" + argumentList + ");\r\n";
             }
         }
 
