@@ -81,7 +81,7 @@ namespace alrevan.DAL
         public static void Insert(Model.Category item)
         {
             using (IDb db = DbBase.GetDb())
-                item.CategoryID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.CategoryID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("Url", item.Url),
                     db.CreateParameter("Name", item.Name),
                     db.CreateParameter("RssEnabled", item.RssEnabled),

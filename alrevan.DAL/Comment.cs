@@ -80,7 +80,7 @@ namespace alrevan.DAL
         public static void Insert(Model.Comment item)
         {
             using (IDb db = DbBase.GetDb())
-                item.CommentID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.CommentID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("PostID", item.PostID),
                     db.CreateParameter("UserID", item.UserID),
                     db.CreateParameter("IsAudit", item.IsAudit),

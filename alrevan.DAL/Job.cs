@@ -101,7 +101,7 @@ namespace alrevan.DAL
         public static void Insert(Model.Job item)
         {
             using (IDb db = DbBase.GetDb())
-                item.JobID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.JobID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("Type", item.Type),
                     db.CreateParameter("Url", item.Url),
                     db.CreateParameter("Rewrite", item.Rewrite),

@@ -97,7 +97,7 @@ namespace alrevan.DAL
         public static void Insert(Model.JobTry item)
         {
             using (IDb db = DbBase.GetDb())
-                item.TryID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.TryID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("JobID", item.JobID),
                     db.CreateParameter("RealName", item.RealName),
                     db.CreateParameter("Sex", item.Sex),

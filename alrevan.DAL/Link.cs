@@ -64,7 +64,7 @@ namespace alrevan.DAL
         public static void Insert(Model.Link item)
         {
             using (IDb db = DbBase.GetDb())
-                item.LinkID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.LinkID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("Name", item.Name),
                     db.CreateParameter("Url", item.Url),
                     db.CreateParameter("Logo", item.Logo),

@@ -112,7 +112,7 @@ namespace alrevan.DAL
         public static void Insert(Model.Post item)
         {
             using (IDb db = DbBase.GetDb())
-                item.PostID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.PostID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("CategoryID", item.CategoryID),
                     db.CreateParameter("UserID", item.UserID),
                     db.CreateParameter("Url", item.Url),

@@ -90,7 +90,7 @@ namespace alrevan.DAL
         public static void Insert(Model.User item)
         {
             using (IDb db = DbBase.GetDb())
-                item.UserID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.IDentity,
+                item.UserID = Convert.ToInt32(db.ExecuteScalar(SQL_INSERT + ";" + db.Identity,
                     db.CreateParameter("UserName", item.UserName),
                     db.CreateParameter("PassWord", item.PassWord),
                     db.CreateParameter("OAuthQzoneID", item.OAuthQzoneID),

@@ -53,15 +53,15 @@ namespace alrevan.DBUtility
 
         #region IDb
 
-        public abstract string IDentity { get; }
+        public abstract string Identity { get; }
         public abstract string IsNull { get; }
         public abstract string Now { get; }
 
         public abstract IDbConnection Connection { get; }
         public abstract IDataParameter CreateParameter(string name, object value);
 
-        protected abstract DataTable GetPagex(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field);
-        protected abstract DataTable GetPagex(string table, string order, int pageSize, int pageIndex, string query, string field);
+        protected abstract DataTable GetPageCore(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field);
+        protected abstract DataTable GetPageCore(string table, string order, int pageSize, int pageIndex, string query, string field);
 
         #region database
 
@@ -143,12 +143,12 @@ namespace alrevan.DBUtility
 
         public DataTable GetPage(ref int recordCount, string table, string order, int pageSize, int pageIndex = 1, IQuery query = null, string field = "*")
         {
-            return GetPagex(ref recordCount, table, order, pageSize, pageIndex, query == null ? null : query.ToString(), field);
+            return GetPageCore(ref recordCount, table, order, pageSize, pageIndex, query == null ? null : query.ToString(), field);
         }
 
         public DataTable GetPage(string table, string order, int pageSize, int pageIndex = 1, IQuery query = null, string field = "*")
         {
-            return GetPagex(table, order, pageSize, pageIndex, query == null ? null : query.ToString(), field);
+            return GetPageCore(table, order, pageSize, pageIndex, query == null ? null : query.ToString(), field);
         }
 
         #endregion

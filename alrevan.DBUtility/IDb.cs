@@ -5,7 +5,7 @@ namespace alrevan.DBUtility
 {
     public interface IDb : IDisposable
     {
-        string IDentity { get; }
+        string Identity { get; }
         string IsNull { get; }
         string Now { get; }
 

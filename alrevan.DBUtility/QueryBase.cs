@@ -83,13 +83,13 @@ namespace alrevan.DBUtility
 
         public virtual IQuery In<T>(string name, T[] values)
         {
-            string[] _values = Array.ConvertAll(values, (T obj) =>
+            string[] sqlValues = Array.ConvertAll(values, (T obj) =>
             {
                 return GetValue(obj).ToString();
             }
             );
             // An empty list becomes IN (NULL), which matches no row.
-            query.Append(name).Append(" IN (").Append(_values.Length == 0 ? "NULL" : string.Join(",", _values)).Append(")");
+            query.Append(name).Append(" IN (").Append(sqlValues.Length == 0 ? "NULL" : string.Join(",", sqlValues)).Append(")");
             return this;
         }
 
@@ -101,12 +101,12 @@ namespace alrevan.DBUtility
 
         public virtual IQuery NotIn<T>(string name, T[] values)
         {
-            string[] _values = Array.ConvertAll(values, (T obj) =>
+            string[] sqlValues = Array.ConvertAll(values, (T obj) =>
             {
                 return GetValue(obj).ToString();
             }
             );
-            query.Append(name).Append(" NOT IN (").Append(string.Join(",", _values)).Append(")");
+            query.Append(name).Append(" NOT IN (").Append(string.Join(",", sqlValues)).Append(")");
             return this;
         }
 

@@ -124,11 +124,11 @@ namespace alrevan.DBUtility
         /// <param name="values">值数组</param>
         public virtual IQuery In<T>(string name, T[] values)
         {
-            string[] arr = Array.ConvertAll<T, string>(values, delegate(T obj) {
+            string[] sqlValues = Array.ConvertAll<T, string>(values, delegate(T obj) {
                 return GetValue(obj).ToString();
             });
             // An empty list becomes IN (NULL), which matches no row.
-            query.Append(name).Append(" IN (").Append(arr.Length == 0 ? "NULL" : string.Join(",", arr)).Append(")");
+            query.Append(name).Append(" IN (").Append(sqlValues.Length == 0 ? "NULL" : string.Join(",", sqlValues)).Append(")");
             return this;
         }
         /// <summary>
@@ -158,10 +158,10 @@ namespace alrevan.DBUtility
         /// <param name="values">值数组</param>
         public virtual IQuery NotIn<T>(string name, T[] values)
         {
-            string[] arr = Array.ConvertAll<T, string>(values, delegate(T obj) {
+            string[] sqlValues = Array.ConvertAll<T, string>(values, delegate(T obj) {
                 return GetValue(obj).ToString();
             });
-            query.Append(name).Append(" NOT IN (").Append(string.Join(",", arr)).Append(")");
+            query.Append(name).Append(" NOT IN (").Append(string.Join(",", sqlValues)).Append(")");
             return this;
         }
         /// <summary>

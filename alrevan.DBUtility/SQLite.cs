@@ -56,7 +56,7 @@ namespace alrevan.DBUtility
             }
         }
 
-        public override string IDentity { get { return "SELECT last_insert_rowid()"; } }
+        public override string Identity { get { return "SELECT last_insert_rowid()"; } }
         public override string IsNull { get { return "ifnull"; } }
         public override string Now { get { return "(datetime(CURRENT_TIMESTAMP,'localtime'))"; } }
 
@@ -67,7 +67,7 @@ namespace alrevan.DBUtility
             return new SQLiteParameter("@" + name, value == null ? DBNull.Value : value);
         }
 
-        protected override DataTable GetPagex(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field)
+        protected override DataTable GetPageCore(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field)
         {
             Open();
             if (!string.IsNullOrEmpty(query)) query = " WHERE " + query;
@@ -85,7 +85,7 @@ namespace alrevan.DBUtility
             }
         }
 
-        protected override DataTable GetPagex(string table, string order, int pageSize, int pageIndex, string query, string field)
+        protected override DataTable GetPageCore(string table, string order, int pageSize, int pageIndex, string query, string field)
         {
             if (!string.IsNullOrEmpty(query)) query = " WHERE " + query;
             using (IDbCommand command = CreateCommand(@"SELECT " + field + " FROM " + table + query + " " + order + " LIMIT " + pageSize + " OFFSET " + (pageIndex - 1) * pageSize))

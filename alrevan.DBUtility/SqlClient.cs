@@ -35,7 +35,7 @@ namespace alrevan.DBUtility
             }
         }
 
-        public override string IDentity { get { return "SELECT SCOPE_IDENTITY()"; } }
+        public override string Identity { get { return "SELECT SCOPE_IDENTITY()"; } }
         public override string IsNull { get { return "ISNULL"; } }
         public override string Now { get { return "GETDATE()"; } }
 
@@ -46,9 +46,9 @@ namespace alrevan.DBUtility
             return new SqlParameter("@" + name, value == null ? DBNull.Value : value);
         }
 
-        protected override DataTable GetPagex(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field)
+        protected override DataTable GetPageCore(ref int recordCount, string table, string order, int pageSize, int pageIndex, string query, string field)
         {
-            SqlParameter recordCountParameter = new SqlParameter("@RecordCount", recordCount) { Direction = ParameterDirection.InputOutput }; ;
+            SqlParameter recordCountParameter = new SqlParameter("@RecordCount", recordCount) { Direction = ParameterDirection.InputOutput };
             using (IDbCommand command = CreateCommand(
                 "alrevan_GetPage",
                 new SqlParameter("@Table", table),
@@ -73,7 +73,7 @@ namespace alrevan.DBUtility
             }
         }
 
-        protected override DataTable GetPagex(string table, string order, int pageSize, int pageIndex, string query, string field)
+        protected override DataTable GetPageCore(string table, string order, int pageSize, int pageIndex, string query, string field)
         {
             using (IDbCommand command = CreateCommand(
                 "alrevan_GetPage",

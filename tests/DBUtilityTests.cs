@@ -67,7 +67,7 @@ namespace alrevan.Tests
                 db.ExecuteNonQuery("CREATE TABLE t (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name NVARCHAR(50), Enabled BIT)");
                 for (int i = 1; i <= 5; i++)
                     Assert.Equal(1, db.ExecuteNonQuery("INSERT INTO t (Name, Enabled) VALUES ({0}, {1})", "n" + i, i % 2 == 1));
-                Assert.Equal(5L, Convert.ToInt64(db.ExecuteScalar(db.IDentity)));
+                Assert.Equal(5L, Convert.ToInt64(db.ExecuteScalar(db.Identity)));
                 Assert.Equal("n'3", db.ExecuteScalar("UPDATE t SET Name = @Name WHERE ID = 3;SELECT Name FROM t WHERE ID = 3", db.CreateParameter("Name", "n'3")));
 
                 int recordCount = 0;
