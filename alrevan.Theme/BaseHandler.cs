@@ -14,7 +14,7 @@ namespace alrevan.Theme
     /// Base for theme page handlers: loads site settings, resolves the theme folder, and renders a
     /// compiled template.
     /// </summary>
-    abstract class BaseHandler<Template> : Common.BaseHandler where Template : alrevan.Theme.Template.ITemplate
+    abstract class BaseHandler<TTemplate> : Common.BaseHandler where TTemplate : alrevan.Theme.Template.ITemplate
     {
         #region Constructors
 
@@ -78,7 +78,7 @@ namespace alrevan.Theme
             var response = Response;
             // Parser may hand back a cached template instance, so request state is assigned on
             // every call rather than once.
-            response.Write(Parser.Parse<Template>(Path, instance =>
+            response.Write(Parser.Parse<TTemplate>(Path, instance =>
             {
                 Activator(instance);
                 return instance;
@@ -87,7 +87,7 @@ namespace alrevan.Theme
         /// <summary>
         /// Binds the per-request objects to the template before it renders.
         /// </summary>
-        protected virtual void Activator(Template instance)
+        protected virtual void Activator(TTemplate instance)
         {
             instance.User = User;
             instance.Request = Request;
@@ -99,7 +99,7 @@ namespace alrevan.Theme
     /// <summary>
     /// Adds a model that is passed to the template after the base bindings are set.
     /// </summary>
-    abstract class BaseHandler<Template, TModel> : BaseHandler<Template> where Template : alrevan.Theme.Template.ITemplate<TModel>
+    abstract class BaseHandler<TTemplate, TModel> : BaseHandler<TTemplate> where TTemplate : alrevan.Theme.Template.ITemplate<TModel>
     {
         #region Constructors
 
@@ -120,7 +120,7 @@ namespace alrevan.Theme
         }
         #endregion
 
-        protected override void Activator(Template instance)
+        protected override void Activator(TTemplate instance)
         {
             base.Activator(instance);
             instance.Model = this.Model;

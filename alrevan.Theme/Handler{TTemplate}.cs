@@ -12,8 +12,8 @@ namespace alrevan.Theme
     /// Renders a theme template file for the current request, through Parser with the template type
     /// given.
     /// </summary>
-    public class Handler<Template> : BaseHandler, IHandler
-        where Template : ITemplate
+    public class Handler<TTemplate> : BaseHandler, IHandler
+        where TTemplate : ITemplate
     {
         public Handler()
         {
@@ -56,13 +56,13 @@ namespace alrevan.Theme
         public override void Process()
         {
             Response.ContentType = this.ContentType;
-            Response.Write(Parser.Parse<Template>(this.FileName, null, this.Activator));
+            Response.Write(Parser.Parse<TTemplate>(this.FileName, null, this.Activator));
         }
 
         /// <summary>
         /// Passes request state to each new template instance before it renders.
         /// </summary>
-        protected virtual void Activator(Template instance)
+        protected virtual void Activator(TTemplate instance)
         {
             instance.User = this.User;
             instance.Request = this.Request;
@@ -71,8 +71,8 @@ namespace alrevan.Theme
         }
     }
 
-    public class Handler<Template, TModel> : Handler<Template>
-         where Template : ITemplate<TModel>
+    public class Handler<TTemplate, TModel> : Handler<TTemplate>
+         where TTemplate : ITemplate<TModel>
     {
         public Handler(TModel model)
         {
@@ -82,7 +82,7 @@ namespace alrevan.Theme
         private TModel model;
         public TModel Model { get => model; private set => model = value; }
 
-        protected override void Activator(Template instance)
+        protected override void Activator(TTemplate instance)
         {
             base.Activator(instance);
             // The model is set after the base state, so templates can use both when they render.

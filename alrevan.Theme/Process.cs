@@ -108,29 +108,29 @@ namespace alrevan.Theme
                 //实例化BLL类
                 alrevan.BLL.Category category = new alrevan.BLL.Category();
                 alrevan.BLL.Post post = new alrevan.BLL.Post();
-                alrevan.BLL.Job bll = new alrevan.BLL.Job();
+                alrevan.BLL.Job job = new alrevan.BLL.Job();
                 switch (item.Type)
                 {
                     case 1:
-                        alrevan.Model.Category c = category.GetByCategoryID(item.KeyID);
-                        if (c != null)
-                            this.Category(context, c);
+                        alrevan.Model.Category categoryItem = category.GetByCategoryID(item.KeyID);
+                        if (categoryItem != null)
+                            this.Category(context, categoryItem);
                         // Returns true even when no template was mapped, so later steps in Init do
                         // not run for this URL.
                         return true;
 
                     case 2:
-                        alrevan.Model.Post i = post.GetByPostID(item.KeyID);
+                        alrevan.Model.Post postItem = post.GetByPostID(item.KeyID);
                         // A missing or disabled post gets no handler, but true is still returned; the
                         // request then falls through to the default handler for a missing file.
-                        if (i != null && i.Enabled)
-                            this.Post(context, i);
+                        if (postItem != null && postItem.Enabled)
+                            this.Post(context, postItem);
                         return true;
 
                     case 3:
-                        alrevan.Model.Job h = bll.GetByJobID(item.KeyID);
-                        if (h != null && h.Enabled)
-                            this.Job(context, h);
+                        alrevan.Model.Job jobItem = job.GetByJobID(item.KeyID);
+                        if (jobItem != null && jobItem.Enabled)
+                            this.Job(context, jobItem);
                         return true;
                 }
             }
@@ -157,7 +157,7 @@ namespace alrevan.Theme
             //实例化BLL类
             alrevan.BLL.Category category = new alrevan.BLL.Category();
             alrevan.BLL.Post post = new alrevan.BLL.Post();
-            alrevan.BLL.Job bll = new alrevan.BLL.Job();
+            alrevan.BLL.Job job = new alrevan.BLL.Job();
 
             //首页解析
             if (url == "/" || url == "")
@@ -171,9 +171,9 @@ namespace alrevan.Theme
             if (match.Success)
             {
                 // Digit runs too large for an int read as 0, which no category has.
-                alrevan.Model.Category c = category.GetByCategoryID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得栏目
-                if (c != null)
-                    this.Category(context, c);
+                alrevan.Model.Category categoryItem = category.GetByCategoryID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得栏目
+                if (categoryItem != null)
+                    this.Category(context, categoryItem);
                 return true;
             }
             #endregion
@@ -183,19 +183,19 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/(\d+)/?$", RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Post i = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
-                if (i != null && i.Enabled)
-                    this.Post(context, i);
+                alrevan.Model.Post postItem = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
+                if (postItem != null && postItem.Enabled)
+                    this.Post(context, postItem);
                 return true;
             }
             //解析评论动态页
             match = Regex.Match(url, @"^/(\d+)/Comment/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Post i = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
+                alrevan.Model.Post postItem = post.GetByPostID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//取得文章
                 // Comments are shown only when the post exists, is enabled and has comments switched on.
-                if (i != null && i.Enabled && i.CommentEnabled)
-                    this.Comment(context, i);
+                if (postItem != null && postItem.Enabled && postItem.CommentEnabled)
+                    this.Comment(context, postItem);
                 return true;
             }
             #endregion
@@ -212,18 +212,18 @@ namespace alrevan.Theme
             match = Regex.Match(url, @"^/Job/(\d+)/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Job a = bll.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
-                if (a != null && a.Enabled)
-                    this.Job(context, a);
+                alrevan.Model.Job jobItem = job.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
+                if (jobItem != null && jobItem.Enabled)
+                    this.Job(context, jobItem);
                 return true;
             }
             //解析职位报名动态页
             match = Regex.Match(url, @"^/Job/(\d+)/Try/?$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
             if (match.Success)
             {
-                alrevan.Model.Job a = bll.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
-                if (a != null && a.Enabled)
-                    this.JobTry(context, a);
+                alrevan.Model.Job jobItem = job.GetByJobID(Utils.TryGet<int>(match.Result("$1"), int.Parse) ?? 0);//获取招聘信息
+                if (jobItem != null && jobItem.Enabled)
+                    this.JobTry(context, jobItem);
                 return true;
             }
             #endregion

@@ -109,8 +109,7 @@ namespace alrevan.Theme.Compiler
                 }
             }
             // Resolves the class generated under the fixed namespace and the unique class name.
-            Type type = results.CompiledAssembly.GetType("alrevan.Template.Dynamic." + context.ClassName);
-            return type;
+            return results.CompiledAssembly.GetType("alrevan.Template.Dynamic." + context.ClassName);
         }
 
         #region IDisposable Members

@@ -98,11 +98,11 @@ namespace alrevan.Theme.Template
         {
             // Page links are built from the current raw URL, so other query parts carry over to
             // each page.
-            alrevan.WebControls.PageUrlCallback RawUrlCallback = delegate(int index)
+            alrevan.WebControls.PageUrlCallback rawUrlCallback = delegate(int index)
             {
                 return alrevan.Theme.Parser.LISTPROVIDER.GetPageUrl(list.Template.Request.RawUrl, index);
             };
-            return alrevan.WebControls.Pager.GetPageList(buttonCount, list.PageIndex, list.PageCount, list.FirstUrl, RawUrlCallback);
+            return alrevan.WebControls.Pager.GetPageList(buttonCount, list.PageIndex, list.PageCount, list.FirstUrl, rawUrlCallback);
         }
 
         /// <summary>
@@ -135,10 +135,10 @@ namespace alrevan.Theme.Template
             // Each image is rewritten as a centred 167x173 thumbnail at quality 70; an image with
             // no quoted src is dropped.
             s = Regex.Replace(s, "<img(.*?)>", m => {
-                Match m1 = Regex.Match(m.Result("$1"), "\\s+src=[\"'](?<src>[^\"'>]+)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
-                if (!m1.Success) return "";
+                Match srcMatch = Regex.Match(m.Result("$1"), "\\s+src=[\"'](?<src>[^\"'>]+)", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+                if (!srcMatch.Success) return "";
                 else return "<p align=\"center\"><img src=\"" + alrevan.Common.Text.AttributeEncode(
-                    Thumb(m1.Result("${src}"), 167, 173, alrevan.Common.ImageThumbMode.Cut, 70)
+                    Thumb(srcMatch.Result("${src}"), 167, 173, alrevan.Common.ImageThumbMode.Cut, 70)
                 ) + "\" alt=\"\"/></p>";
             }, RegexOptions.IgnoreCase | RegexOptions.Compiled);
             // Whitespace around paragraph tags is trimmed so it does not turn into &nbsp; or line

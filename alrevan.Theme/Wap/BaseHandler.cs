@@ -14,8 +14,8 @@ namespace alrevan.Theme.Wap
     /// <summary>
     /// 请求处理程序基类
     /// </summary>
-    /// <typeparam name="Template">模版类型</typeparam>
-    class BaseHandler<Template>:alrevan.Common.BaseHandler where Template: ITemplate
+    /// <typeparam name="TTemplate">模版类型</typeparam>
+    class BaseHandler<TTemplate>:alrevan.Common.BaseHandler where TTemplate: ITemplate
     {
         /// <summary>
         /// 模版目录
@@ -97,7 +97,7 @@ namespace alrevan.Theme.Wap
             HttpResponse response = Response;
             // The template is parsed from Path, and each instance gets request context through
             // Activator before it renders.
-            response.Write(Parser.Parse<Template>(this.Path, delegate(Template instance)
+            response.Write(Parser.Parse<TTemplate>(this.Path, delegate(TTemplate instance)
             {
                 this.Activator(instance);
                 return instance;
@@ -108,7 +108,7 @@ namespace alrevan.Theme.Wap
         /// 激活模版实例
         /// </summary>
         /// <param name="instance"></param>
-        protected virtual void Activator(Template instance)
+        protected virtual void Activator(TTemplate instance)
         {
             instance.User = this.User;
             instance.Request = this.Request;
@@ -120,9 +120,9 @@ namespace alrevan.Theme.Wap
     /// <summary>
     /// 请求处理程序基类
     /// </summary>
-    /// <typeparam name="Template">模版类型</typeparam>
+    /// <typeparam name="TTemplate">模版类型</typeparam>
     /// <typeparam name="TModel">模型类型</typeparam>
-    class BaseHandler<Template,TModel>:BaseHandler<Template> where Template:ITemplate<TModel>
+    class BaseHandler<TTemplate,TModel>:BaseHandler<TTemplate> where TTemplate:ITemplate<TModel>
     {
         /// <summary>
         /// 模型实例
@@ -147,7 +147,7 @@ namespace alrevan.Theme.Wap
         /// 激活模版实例
         /// </summary>
         /// <param name="instance"></param>
-        protected override void Activator(Template instance)
+        protected override void Activator(TTemplate instance)
         {
             // The base step runs first so the request objects are set before the model.
             base.Activator(instance);

@@ -17,10 +17,10 @@ namespace alrevan.Theme.Wap
         public void Init(HttpApplication context)
         {
             var request = context.Request;
-            var ua = request.UserAgent;
+            var userAgent = request.UserAgent;
             // A user agent containing "Windows" is always sent to Home; a missing user agent falls
             // through to the address routing below.
-            if (ua != null && ua.IndexOf("Windows", StringComparison.OrdinalIgnoreCase) != -1)
+            if (userAgent != null && userAgent.IndexOf("Windows", StringComparison.OrdinalIgnoreCase) != -1)
                 context.Context.RemapHandler(new Home());
             else if (!File.Exists(request.PhysicalPath))
             {

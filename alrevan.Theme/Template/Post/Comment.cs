@@ -15,12 +15,12 @@ namespace alrevan.Theme.Template.Post
         /// </summary>
         protected override List<alrevan.Model.Comment> GetList(ref int recordCount)
         {
-            alrevan.BLL.Setting bllA = new alrevan.BLL.Setting();
-            alrevan.Model.Setting settingA = bllA.Get();
+            alrevan.BLL.Setting bllSetting = new alrevan.BLL.Setting();
+            alrevan.Model.Setting setting = bllSetting.Get();
 
             alrevan.BLL.Comment bll = new alrevan.BLL.Comment();
-            // A CommentSort of 1 means newest first. Any other value means oldest first.
-            string order = "ORDER BY alrevan_Comment.CommentID" + (settingA.CommentSort == 1 ? " DESC" : " ASC");
+            // NewestFirst sorts by CommentID descending. Any other value means oldest first.
+            string order = "ORDER BY alrevan_Comment.CommentID" + (setting.CommentSort == (int)alrevan.Model.CommentSort.NewestFirst ? " DESC" : " ASC");
 
             return DBUtility.Table.ToList<alrevan.Model.Comment>(bll.GetList(ref recordCount, this.PageSize, this.PageIndex, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
         }

@@ -70,12 +70,12 @@ namespace alrevan.Theme.Template.Post
         /// <param name="order">排序</param>
         public virtual List<alrevan.Model.Comment> GetCommentList(int count, string order = null)
         {
-            alrevan.BLL.Setting bllA = new alrevan.BLL.Setting();
-            alrevan.Model.Setting settingA = bllA.Get();
+            alrevan.BLL.Setting bllSetting = new alrevan.BLL.Setting();
+            alrevan.Model.Setting setting = bllSetting.Get();
 
             alrevan.BLL.Comment bll = new alrevan.BLL.Comment();
             if (Text.IsNullOrWhiteSpace(order))
-                order = "ORDER BY alrevan_Comment.CommentID" + (settingA.CommentSort == 1 ? " DESC" : " ASC");
+                order = "ORDER BY alrevan_Comment.CommentID" + (setting.CommentSort == (int)alrevan.Model.CommentSort.NewestFirst ? " DESC" : " ASC");
 
             return DBUtility.Table.ToList<alrevan.Model.Comment>(bll.GetList(count, 1, DbBase.GetQuery().BracketBegin().Equal("alrevan_Comment.IsAudit", true).Or().Equal("alrevan_Comment.IPAddr", Request.UserHostAddress).BracketEnd().And().Equal("alrevan_Comment.PostID", Model.PostID), order), alrevan.DAL.Comment.FillItem);
         }
