@@ -279,8 +279,8 @@ namespace alrevan.Upfile.Lib
             cookie = new CookieContainer();
             // Each "name=value" piece of the page cookie header is added one at a time for the
             // upload URI.
-            foreach (string a in cookieHeader.Split(';'))
-                cookie.SetCookies(uri, a);
+            foreach (string pair in cookieHeader.Split(';'))
+                cookie.SetCookies(uri, pair);
             request.CookieContainer = cookie;
             // The length is set and buffering turned off so the body streams out chunk by chunk
             // instead of being held in memory.
@@ -296,12 +296,12 @@ namespace alrevan.Upfile.Lib
                         stream.Seek(0, SeekOrigin.Begin);
 
                         int read = 0;
-                        // One percent of the length: with 300 KB, per is 3 KB, so 90 KB sent shows
-                        // 30%.
-                        double per = len * 0.01;
-                        long send = 0;
+                        // One percent of the length: with 300 KB, onePercent is 3 KB, so 90 KB sent
+                        // shows 30%.
+                        double onePercent = len * 0.01;
+                        long sent = 0;
                         byte[] buff = new byte[30 * 1024];
-                        while ((read = stream.Read(buff, 0, 30 * 1024)) != 0)
+                        while ((read = stream.Read(buff, 0, buff.Length)) != 0)
                         {
                             // A status change during sending, such as cancel, aborts the request
                             // and ends the loop with no error shown.
@@ -312,14 +312,14 @@ namespace alrevan.Upfile.Lib
                             }
                             reqStream.Write(buff, 0, read);
                             reqStream.Flush();
-                            send += read;
+                            sent += read;
                             // The callback runs off the UI thread, so bound properties change only
                             // through the dispatcher.
                             Dispatcher.BeginInvoke(() =>
                             {
                                 // Min caps the value at 100 if more bytes are read than the length
                                 // taken at start.
-                                Text = Math.Min((int)(send / per), 100) + "%";
+                                Text = Math.Min((int)(sent / onePercent), 100) + "%";
                             });
                         }
                     }
