@@ -465,17 +465,17 @@ namespace alrevan.WebControls {
                 var path = System.Text.RegularExpressions.Regex.Replace(this.Page.Request.RawUrl, @"\?.*?$", "", System.Text.RegularExpressions.RegexOptions.Compiled);
                 var query = this.Page.ClientQueryString.Trim('&');
                 if(!Text.IsNullOrWhiteSpace(query)) {
-                    bool flag = false;
+                    bool found = false;
                     MatchEvaluator evaluator = match => {
-                        flag = true;
+                        found = true;
                         return match.Result("$1") + arg + "=" + index + match.Result("$2");
                     };
                     // The match takes in the leading and trailing separators, and the evaluator
-                    // writes them back with the new value. The flag records whether the argument
+                    // writes them back with the new value. The found flag records whether the argument
                     // already existed, so it is replaced and not appended twice. The match ignores
                     // case.
                     query = Regex.Replace(query, @"(^|&)" + Regex.Escape(arg) + @"=.*?(&|$)", evaluator, RegexOptions.IgnoreCase | RegexOptions.Compiled);
-                    if(flag)
+                    if(found)
                         return path + "?" + query;
                     else
                         return path + "?" + query + "&" + arg + "=" + index;
@@ -623,12 +623,12 @@ namespace alrevan.WebControls {
         /// </summary>
         protected override void LoadViewState(object savedState) {
             if(savedState != null) {
-                object[] o = (object[])savedState;
-                if(o[0] != null) base.LoadViewState(o[0]);
-                if(o[1] != null) ((IStateManager)this.PageStyle).LoadViewState(o[1]);
-                if(o[2] != null) ((IStateManager)this.PageSelectedStyle).LoadViewState(o[2]);
-                if(o[3] != null) ((IStateManager)this.StartTextStyle).LoadViewState(o[3]);
-                if(o[4] != null) ((IStateManager)this.EndTextStyle).LoadViewState(o[4]);
+                object[] states = (object[])savedState;
+                if(states[0] != null) base.LoadViewState(states[0]);
+                if(states[1] != null) ((IStateManager)this.PageStyle).LoadViewState(states[1]);
+                if(states[2] != null) ((IStateManager)this.PageSelectedStyle).LoadViewState(states[2]);
+                if(states[3] != null) ((IStateManager)this.StartTextStyle).LoadViewState(states[3]);
+                if(states[4] != null) ((IStateManager)this.EndTextStyle).LoadViewState(states[4]);
             }
         }
 

@@ -37,13 +37,13 @@ namespace alrevan.WebControls {
         private static SR GetLoader() {
             if(loader == null) {
                 bool lockTaken = false;
-                object InternalSyncObject = null;
+                object syncObject = null;
                 try {
-                    System.Threading.Monitor.Enter(InternalSyncObject = SR.InternalSyncObject, ref lockTaken);
+                    System.Threading.Monitor.Enter(syncObject = SR.InternalSyncObject, ref lockTaken);
                     if(loader == null) loader = new SR();
                 }
                 finally {
-                    if(lockTaken) System.Threading.Monitor.Exit(InternalSyncObject);
+                    if(lockTaken) System.Threading.Monitor.Exit(syncObject);
                 }
             }
             return loader;
